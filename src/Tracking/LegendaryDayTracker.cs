@@ -124,8 +124,8 @@ internal static class LegendaryDayTracker
     }
 
     /// <summary>
-    /// Only the first damage of the day invalidates streaks. It breaks the damageless streak but
-    /// leaves the flawless one alone.
+    /// Only the first damage of the day invalidates streaks. It breaks the chosen-one streak but
+    /// leaves the immortal one alone.
     /// </summary>
     public static void RecordDamage()
     {
@@ -135,7 +135,7 @@ internal static class LegendaryDayTracker
         }
 
         tookDamage = true;
-        LegendaryStreakTracker.InvalidateStreaks(invalidateDamageless: true, invalidateFlawless: false);
+        LegendaryStreakTracker.InvalidateStreaks(invalidateChosenOne: true, invalidateImmortal: false);
     }
 
     /// <summary>
@@ -149,7 +149,7 @@ internal static class LegendaryDayTracker
         }
 
         diedDuringDay = true;
-        LegendaryStreakTracker.InvalidateStreaks(invalidateDamageless: true, invalidateFlawless: true);
+        LegendaryStreakTracker.InvalidateStreaks(invalidateChosenOne: true, invalidateImmortal: true);
     }
 
     public static void RecordFacilityEntry()

@@ -1,0 +1,322 @@
+// Stand-in for the game's items (Item, GrabbableObject and each item class the plug-in names).
+// Each patched method does the plain effect its patches observe, and nothing more.
+using System.Collections;
+using System.Collections.Generic;
+using GameNetcodeStuff;
+using Unity.Netcode;
+using UnityEngine;
+
+public class Item
+{
+    /// <summary>The asset's name.</summary>
+    public string name = "";
+    public string itemName = "";
+    public bool isScrap;
+    public float weight = 1f;
+    public int creditsWorth;
+    public bool requiresBattery;
+}
+
+public class Battery
+{
+    public float charge = 1f;
+    public bool empty;
+}
+
+public class GrabbableObject : NetworkBehaviour
+{
+    public Item itemProperties = new Item();
+    public int scrapValue;
+    public bool isHeld;
+    public bool isHeldByEnemy;
+    public bool isBeingUsed;
+    public bool isInShipRoom;
+    public bool isInElevator;
+    public bool isInFactory = true;
+    public bool scrapPersistedThroughRounds;
+    public bool deactivated;
+    public PlayerControllerB playerHeldBy;
+    public Battery insertedBattery = new Battery();
+
+    /// <summary>Puts the item in the local player's hands and first free slot.</summary>
+    public void GrabItemOnClient()
+    {
+        PlayerControllerB player = GameNetworkManager.Instance?.localPlayerController;
+        if (player == null) return;
+        int slot = System.Array.IndexOf(player.ItemSlots, null);
+        if (slot < 0) return;
+        player.ItemSlots[slot] = this;
+        player.currentItemSlot = slot;
+        player.currentlyHeldObjectServer = this;
+        player.isHoldingObject = true;
+        playerHeldBy = player;
+        isHeld = true;
+        isInShipRoom = player.isInHangarShipRoom;
+        isInElevator = player.isInElevator;
+    }
+
+    /// <summary>Starts or stops use when the battery allows; true when the item is used.</summary>
+    public bool UseItemBatteries(bool isTurningOnItem, bool buttonDown = true)
+    {
+        if (itemProperties.requiresBattery && (insertedBattery == null || insertedBattery.empty)) return false;
+        return true;
+    }
+
+    public virtual void ItemActivate(bool used, bool buttonDown = true)
+    {
+        isBeingUsed = used;
+    }
+
+    /// <summary>The item used on the holder's own client.</summary>
+    public void UseItemOnClient(bool buttonDown = true)
+    {
+        if (UseItemBatteries(!isBeingUsed, buttonDown)) ItemActivate(itemProperties.requiresBattery ? !isBeingUsed : buttonDown, buttonDown);
+    }
+
+    /// <summary>The item used as the game syncs it to other clients.</summary>
+    public void ActivateItemRpc(bool onOff, bool buttonDown)
+    {
+        ItemActivate(onOff, buttonDown);
+    }
+
+    public virtual void DiscardItem()
+    {
+        isHeld = false;
+        playerHeldBy = null;
+    }
+
+    public virtual void Update() { }
+}
+
+public class RagdollGrabbableObject : GrabbableObject { }
+
+public class Shovel : GrabbableObject { }
+
+public class KnifeItem : GrabbableObject { }
+
+public class ShotgunItem : GrabbableObject
+{
+    public int shellsLoaded = 2;
+
+    /// <summary>Hits every enemy within 15 units and kills every living player within 5 who is not the shooter.</summary>
+    public void ShootGun(Vector3 shotgunPosition, Vector3 shotgunForward)
+    {
+        if (shellsLoaded <= 0) return;
+        shellsLoaded--;
+        foreach (PlayerControllerB player in StartOfRound.Instance?.allPlayerScripts ?? new PlayerControllerB[0])
+        {
+            if (player == null || player == playerHeldBy || player.isPlayerDead || !player.isPlayerControlled) continue;
+            if (Vector3.Distance(player.transform.position, shotgunPosition) <= 5f)
+                player.DamagePlayer(100, true, true, CauseOfDeath.Gunshots);
+        }
+        foreach (EnemyAI enemy in Object.FindObjectsByType<EnemyAI>(FindObjectsSortMode.None))
+        {
+            if (!enemy.isEnemyDead && Vector3.Distance(enemy.transform.position, shotgunPosition) <= 15f)
+                enemy.HitEnemyOnLocalClient(5, shotgunForward, isHeldByEnemy ? null : playerHeldBy, true, -1);
+        }
+    }
+}
+
+public class JetpackItem : GrabbableObject
+{
+    public bool streamlineJetpack;
+    private bool jetpackActivated;
+    private PlayerControllerB previousPlayerHeldBy;
+
+    public override void ItemActivate(bool used, bool buttonDown = true)
+    {
+        base.ItemActivate(used, buttonDown);
+        if (buttonDown) ActivateJetpack(); else DeactivateJetpack();
+    }
+
+    private void ActivateJetpack()
+    {
+        jetpackActivated = true;
+        previousPlayerHeldBy = playerHeldBy;
+        if (playerHeldBy != null) playerHeldBy.jetpackControls = true;
+    }
+
+    private void DeactivateJetpack()
+    {
+        if (previousPlayerHeldBy != null) previousPlayerHeldBy.jetpackControls = false;
+        jetpackActivated = false;
+    }
+
+    /// <summary>A holder flying with the jetpack who hits something hard at speed dies of the fall.</summary>
+    public override void Update()
+    {
+        if (jetpackActivated && playerHeldBy != null && playerHeldBy.jetpackControls && !playerHeldBy.isPlayerDead && playerHeldBy.crashedJetpack)
+            playerHeldBy.KillPlayer(Vector3.zero, true, CauseOfDeath.Gravity);
+    }
+}
+
+public class HauntedMaskItem : GrabbableObject
+{
+    public bool maskIsHaunted = true;
+    private bool maskOn;
+    private bool attaching;
+    private bool finishedAttaching;
+
+    /// <summary>Holding the button puts the mask on; a haunted mask begins to attach after it has been on long enough.</summary>
+    public override void ItemActivate(bool used, bool buttonDown = true)
+    {
+        base.ItemActivate(used, buttonDown);
+        maskOn = buttonDown;
+        if (!buttonDown && attaching && !finishedAttaching) CancelAttachToPlayerOnLocalClient();
+    }
+
+    public void BeginAttachment()
+    {
+        if (maskOn && maskIsHaunted) AttachToPlayerOnLocalClient();
+    }
+
+    private void AttachToPlayerOnLocalClient()
+    {
+        attaching = true;
+    }
+
+    private void CancelAttachToPlayerOnLocalClient()
+    {
+        attaching = false;
+    }
+
+    public void FinishAttaching()
+    {
+        if (!attaching) return;
+        finishedAttaching = true;
+        playerHeldBy?.KillPlayer(Vector3.zero, false, CauseOfDeath.Suffocation);
+    }
+}
+
+public class NoisemakerProp : GrabbableObject
+{
+    public AudioSource noiseAudio;
+
+    public override void ItemActivate(bool used, bool buttonDown = true)
+    {
+        base.ItemActivate(used, buttonDown);
+        if (buttonDown && noiseAudio != null) noiseAudio.Play();
+    }
+}
+
+public class BoomboxItem : GrabbableObject
+{
+    public bool isPlayingMusic;
+    public AudioSource boomboxAudio;
+
+    public override void ItemActivate(bool used, bool buttonDown = true)
+    {
+        base.ItemActivate(used, buttonDown);
+        StartMusic(used);
+    }
+
+    /// <summary>Plays or stops its music.</summary>
+    public void StartMusic(bool startMusic, bool pitchDown = false)
+    {
+        isPlayingMusic = startMusic;
+        isBeingUsed = startMusic;
+        if (boomboxAudio == null) return;
+        if (startMusic) boomboxAudio.Play(); else boomboxAudio.Stop();
+    }
+}
+
+public class FlashlightItem : GrabbableObject
+{
+    private int flashlightInterferenceLevel;
+
+    public override void ItemActivate(bool used, bool buttonDown = true)
+    {
+        base.ItemActivate(used, buttonDown);
+        SwitchFlashlight(used);
+    }
+
+    public void SwitchFlashlight(bool on)
+    {
+        isBeingUsed = on;
+    }
+}
+
+public class StunGrenadeItem : GrabbableObject
+{
+    public bool hasExploded;
+    public bool spawnDamagingShockwave;
+    public bool explodeOnCollision;
+    private PlayerControllerB playerThrownBy;
+
+    /// <summary>Pulls the pin and throws it.</summary>
+    public override void ItemActivate(bool used, bool buttonDown = true)
+    {
+        base.ItemActivate(used, buttonDown);
+        playerThrownBy = playerHeldBy;
+    }
+
+    /// <summary>Stuns; a damaging one kills a holder and hits the enemies within 5 units (with no attacker).</summary>
+    public void ExplodeStunGrenade(bool destroy = false)
+    {
+        if (hasExploded) return;
+        hasExploded = true;
+        if (isHeld && playerHeldBy != null && !playerHeldBy.isPlayerDead && spawnDamagingShockwave)
+            playerHeldBy.KillPlayer(Vector3.zero, true, CauseOfDeath.Blast);
+        foreach (EnemyAI enemy in Object.FindObjectsByType<EnemyAI>(FindObjectsSortMode.None))
+        {
+            if (!enemy.isEnemyDead && Vector3.Distance(enemy.transform.position, transform.position) <= 5f)
+                enemy.HitEnemyOnLocalClient(spawnDamagingShockwave ? 20 : 1, Vector3.zero, null, false, -1);
+        }
+    }
+}
+
+public class ExtensionLadderItem : GrabbableObject
+{
+    private PlayerControllerB previousPlayerHeldBy;
+    private bool ladderAnimationBegun;
+
+    public override void ItemActivate(bool used, bool buttonDown = true)
+    {
+        base.ItemActivate(used, buttonDown);
+        previousPlayerHeldBy = playerHeldBy;
+        StartLadderAnimation();
+    }
+
+    private void StartLadderAnimation()
+    {
+        ladderAnimationBegun = true;
+    }
+}
+
+public class SprayPaintItem : GrabbableObject
+{
+    public bool isWeedKillerSprayBottle;
+    public float sprayCanTank = 1f;
+
+    /// <summary>Sprays while the tank holds paint; true when paint came out.</summary>
+    public bool TrySpraying()
+    {
+        if (sprayCanTank <= 0f) return false;
+        sprayCanTank = Mathf.Max(0f, sprayCanTank - 0.05f);
+        return true;
+    }
+}
+
+public class WalkieTalkie : GrabbableObject
+{
+    public static List<WalkieTalkie> allWalkieTalkies = new List<WalkieTalkie>();
+
+    private void Awake() => allWalkieTalkies.Add(this);
+
+    private void OnDestroy() => allWalkieTalkies.Remove(this);
+
+    private PlayerControllerB previousPlayerHeldBy;
+
+    public override void ItemActivate(bool used, bool buttonDown = true)
+    {
+        base.ItemActivate(used, buttonDown);
+        previousPlayerHeldBy = playerHeldBy;
+        SetLocalClientSpeaking(buttonDown);
+    }
+
+    /// <summary>The holder starts or stops speaking into it.</summary>
+    public void SetLocalClientSpeaking(bool speaking)
+    {
+        if (previousPlayerHeldBy != null) previousPlayerHeldBy.speakingToWalkieTalkie = speaking;
+    }
+}
