@@ -16,12 +16,19 @@ namespace LethalLegends.Tests
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "lethal-legends-tests-" + Guid.NewGuid().ToString("N"));
         private static readonly Lazy<GameHost> host = new(() =>
         {
+            // The plug-in reads its sounds from <plug-in folder>/Sounds at start.
+            string sounds = Path.Combine(PluginFolder, "Sounds");
+            Directory.CreateDirectory(sounds);
+            foreach (string rarity in new[] { "easy", "medium", "hard", "impossible", "ultimate" })
+                File.WriteAllBytes(Path.Combine(sounds, rarity + ".wav"), Media.Wav());
             GameHost started = GameHost.Start(Folder);
             started.RunFrame();
             return started;
         });
 
         public static GameHost Host => host.Value;
+
+        public static string PluginFolder => Path.GetDirectoryName(typeof(LethalLegendsPlugin).Assembly.Location);
 
         /// <summary>Runs frames for the given seconds.</summary>
         public static void Seconds(float seconds) => Host.RunFrames((int)Math.Ceiling(seconds / GameHost.FrameTime));
