@@ -142,10 +142,10 @@ namespace LethalLegends.Example
         /// <summary>A click at a screen point, sent on the next frame.</summary>
         public void Click(float x, float y) => queuedClick = new Vector2(x, y);
 
-        /// <summary>Clicks the centre of the first text drawn on the last repaint that equals <paramref name="text"/>.</summary>
-        public bool ClickText(string text)
+        /// <summary>Clicks the centre of a text drawn on the last repaint (the first one, or the given occurrence in drawing order).</summary>
+        public bool ClickText(string text, int occurrence = 0)
         {
-            GUIDrawn drawn = GUI.Drawn.LastOrDefault(d => d.Text == text);
+            GUIDrawn drawn = GUI.Drawn.Where(d => d.Text == text).Skip(occurrence).FirstOrDefault();
             if (drawn == null) return false;
             Click(drawn.ScreenRect.center.x, drawn.ScreenRect.center.y);
             return true;

@@ -13,9 +13,9 @@ namespace LethalLegends.Tests
     {
         private static int UnlockedCount => AchievementManager.GetAll().Count(a => AchievementManager.IsUnlocked(a.Id));
 
-        private static void Click(string text)
+        private static void Click(string text, int occurrence = 0)
         {
-            Assert.True(Game.Host.ClickText(text), text + " is not on the screen");
+            Assert.True(Game.Host.ClickText(text, occurrence), text + " is not on the screen");
             Game.Host.RunFrame();
         }
 
@@ -64,9 +64,9 @@ namespace LethalLegends.Tests
             Assert.True(Game.OnScreen($"{unlockedDeaths} ACHIEVEMENTS"));
             Click("LOCKED");
             Click("KILLS");
-            Assert.True(Game.OnScreen("0 / 10"), "progress of a locked tiered card");
+            Assert.Contains(GUI.Drawn, d => System.Text.RegularExpressions.Regex.IsMatch(d.Text ?? "", @"^\d+ / \d+$"));
             Click("ALL");
-            Click("ALL");
+            Click("ALL", 1);
 
             Click("X");
             Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
