@@ -47,3 +47,47 @@ namespace LethalLegends.Tests
         public static bool OnScreen(string text) => GUI.Drawn.Any(d => d.Text == text);
     }
 }
+
+namespace LethalLegends.Tests
+{
+    using GameNetcodeStuff;
+    using LethalLegends.Achievements;
+
+    /// <summary>Game state that the tests set up as the game would have it.</summary>
+    public static class World
+    {
+        public static PlayerControllerB Local => Game.Host.LocalPlayer;
+
+        /// <summary>The player is alive again, as after the end of a round.</summary>
+        public static void Revive(PlayerControllerB player)
+        {
+            if (!player.isPlayerDead) return;
+            player.isPlayerDead = false;
+            player.isPlayerControlled = true;
+            player.health = 100;
+            player.causeOfDeath = CauseOfDeath.Unknown;
+            Game.Host.Round.livingPlayers++;
+        }
+
+        public static T Spawn<T>(string name = null) where T : UnityEngine.Component
+        {
+            var gameObject = new UnityEngine.GameObject(name ?? typeof(T).Name);
+            var networkObject = gameObject.AddComponent<Unity.Netcode.NetworkObject>();
+            T component = gameObject.AddComponent<T>();
+            Game.Host.Network.Spawn(networkObject);
+            return component;
+        }
+
+        public static GrabbableObject Scrap(string itemName, int value, string assetName = null)
+        {
+            GrabbableObject item = Spawn<GrabbableObject>(itemName);
+            item.itemProperties = new Item { itemName = itemName, name = assetName ?? itemName, isScrap = true };
+            item.scrapValue = value;
+            return item;
+        }
+
+        public static long Counter(string key) => AchievementProgressManager.GetCounter(key);
+
+        public static bool Unlocked(string id) => AchievementManager.IsUnlocked(id);
+    }
+}

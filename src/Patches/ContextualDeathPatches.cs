@@ -132,8 +132,8 @@ namespace LethalLegends.Patches
             // inventory are read separately at the moment of death. Scrap kept
             // from earlier rounds counts too.
             private const int ValuableItemThreshold = 100; // held scrap value
-            private const int RobberyThreshold = 400;       // inventory scrap value
-            private const int MarketCrashThreshold = 620;   // inventory scrap value
+            private const int RobberyThreshold = 500;       // inventory scrap value
+            private const int MarketCrashThreshold = 2000;  // inventory scrap value
 
             [HarmonyPrefix]
             private static void Prefix(
@@ -148,8 +148,8 @@ namespace LethalLegends.Patches
                 {
                     if (item == null) continue;
                     filled++;
-                    // Only scrap adds value. Example: scrap worth 150, 200 and 80 sums to 430,
-                    // which passes the 400 threshold but not 620.
+                    // Only scrap adds value. Example: scrap worth 250, 200 and 80 sums to 530,
+                    // which is more than 500 but not more than 2000.
                     if (item.itemProperties.isScrap) inventoryValue += item.scrapValue;
                 }
 
@@ -178,14 +178,14 @@ namespace LethalLegends.Patches
                     Unlock("death_picsou");
                 }
 
-                if (__state.InventoryValue >= RobberyThreshold)
+                if (__state.InventoryValue > RobberyThreshold)
                 {
                     Unlock("death_braquage_rate");
                 }
 
-                // The thresholds are not exclusive: 620 or more also passed the 400 check above,
-                // so both unlock.
-                if (__state.InventoryValue >= MarketCrashThreshold)
+                // The thresholds are not exclusive: more than 2000 is also more than 500, so both
+                // unlock.
+                if (__state.InventoryValue > MarketCrashThreshold)
                 {
                     Unlock("death_krach_boursier");
                 }

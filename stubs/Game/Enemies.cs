@@ -158,16 +158,18 @@ public class CentipedeAI : EnemyAI
         if (player != null && clingingToPlayer == null) clingingToPlayer = player;
     }
 
-    /// <summary>One bite of 10 on the player it clings to; a dead player is let go.</summary>
-    public IEnumerator DamagePlayerOnIntervals()
+    private float nextBite;
+
+    /// <summary>While clinging, bites for 10 every 2 s; a player who dies is let go.</summary>
+    public void DamagePlayerOnIntervals()
     {
-        if (clingingToPlayer != null && !clingingToPlayer.isPlayerDead)
-        {
-            clingingToPlayer.DamagePlayer(10, true, true, CauseOfDeath.Suffocation);
-            if (clingingToPlayer.isPlayerDead) StopClingingToPlayer(true);
-        }
-        yield break;
+        if (clingingToPlayer == null || clingingToPlayer.isPlayerDead || Time.time < nextBite) return;
+        nextBite = Time.time + 2f;
+        clingingToPlayer.DamagePlayer(10, true, true, CauseOfDeath.Suffocation);
+        if (clingingToPlayer.isPlayerDead) StopClingingToPlayer(true);
     }
+
+    private void Update() => DamagePlayerOnIntervals();
 
     public void StopClingingToPlayer(bool playerDead)
     {

@@ -250,18 +250,19 @@ public class StunGrenadeItem : GrabbableObject
         playerThrownBy = playerHeldBy;
     }
 
-    /// <summary>Stuns; a damaging one kills a holder and hits the enemies within 5 units (with no attacker).</summary>
+    /// <summary>Stuns the enemies within 5 units and kills a player still holding it; an egg (damaging shockwave) also explodes.</summary>
     public void ExplodeStunGrenade(bool destroy = false)
     {
         if (hasExploded) return;
         hasExploded = true;
-        if (isHeld && playerHeldBy != null && !playerHeldBy.isPlayerDead && spawnDamagingShockwave)
+        if (isHeld && playerHeldBy != null && !playerHeldBy.isPlayerDead)
             playerHeldBy.KillPlayer(Vector3.zero, true, CauseOfDeath.Blast);
         foreach (EnemyAI enemy in Object.FindObjectsByType<EnemyAI>(FindObjectsSortMode.None))
         {
             if (!enemy.isEnemyDead && Vector3.Distance(enemy.transform.position, transform.position) <= 5f)
-                enemy.HitEnemyOnLocalClient(spawnDamagingShockwave ? 20 : 1, Vector3.zero, null, false, -1);
+                enemy.stunNormalizedTimer = 1f;
         }
+        if (spawnDamagingShockwave) Landmine.SpawnExplosion(transform.position + Vector3.up * 0.2f, true, 0.5f, 3f, 40, 45f);
     }
 }
 

@@ -368,7 +368,7 @@ public class Landmine : NetworkBehaviour, IHittable
     }
 
     /// <summary>A player stepping on it arms it.</summary>
-    public void OnTriggerEnter(Collider other)
+    private void OnTriggerEnter(Collider other)
     {
         PlayerControllerB player = other?.GetComponent<PlayerControllerB>();
         if (player != null && player == GameNetworkManager.Instance?.localPlayerController) localPlayerOnMine = true;

@@ -150,6 +150,21 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>();
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
+        /// <summary>Calls the named method, with the argument, on every behaviour of this object that has it.</summary>
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToList())
+            {
+                for (Type type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+                {
+                    MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    if (method == null) continue;
+                    method.Invoke(behaviour, method.GetParameters().Length == 1 ? new[] { value } : null);
+                    break;
+                }
+            }
+        }
+
         public static GameObject Find(string name) => All.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 
         internal override void OnDestroyed()
@@ -177,6 +192,7 @@ namespace UnityEngine
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
+        public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
