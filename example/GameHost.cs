@@ -74,7 +74,7 @@ namespace LethalLegends.Example
             var players = new PlayerControllerB[4];
             for (int i = 0; i < players.Length; i++)
             {
-                var playerObject = new GameObject("Player" + i);
+                var playerObject = new GameObject("Player" + i) { tag = "Player" };
                 playerObject.AddComponent<Collider>();
                 var networkPlayer = playerObject.AddComponent<NetworkObject>();
                 players[i] = playerObject.AddComponent<PlayerControllerB>();

@@ -86,6 +86,27 @@ namespace LethalLegends.Tests
             return item;
         }
 
+        /// <summary>The ship lands on the moon and its doors open.</summary>
+        public static void BeginDay(string planet = "41 Experimentation", LevelWeatherType weather = LevelWeatherType.None, int levelID = 0)
+        {
+            var round = Game.Host.Round;
+            round.currentLevel = new SelectableLevel { PlanetName = planet, levelID = levelID, currentWeather = weather, planetHasTime = planet != "71 Gordion" };
+            Game.Host.TimeOfDay.currentLevelWeather = weather;
+            round.StartCoroutine(round.openingDoorsSequence());
+            Game.Host.RunFrame();
+        }
+
+        /// <summary>The ship leaves, the day ends, and the ship is ready to land again.</summary>
+        public static void EndDay()
+        {
+            var round = Game.Host.Round;
+            round.ShipLeave();
+            round.StartCoroutine(round.EndOfGame());
+            Game.Host.RunFrame();
+            round.SetShipReadyToLand();
+            Game.Host.RunFrame();
+        }
+
         public static long Counter(string key) => AchievementProgressManager.GetCounter(key);
 
         public static bool Unlocked(string id) => AchievementManager.IsUnlocked(id);

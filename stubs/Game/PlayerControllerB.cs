@@ -54,8 +54,19 @@ namespace GameNetcodeStuff
             KillPlayerClientRpc(index, spawnBody, bodyVelocity, (int)causeOfDeath, deathAnimation, positionOffset);
         }
 
-        /// <summary>The death as other clients hear of it.</summary>
-        public void KillPlayerClientRpc(int playerId, bool spawnBody, Vector3 bodyVelocity, int causeOfDeath, int deathAnimation, Vector3 positionOffset) { }
+        /// <summary>The death as every client hears of it: that player's copy here dies too.</summary>
+        public void KillPlayerClientRpc(int playerId, bool spawnBody, Vector3 bodyVelocity, int causeOfDeath, int deathAnimation, Vector3 positionOffset)
+        {
+            PlayerControllerB[] players = StartOfRound.Instance?.allPlayerScripts;
+            if (players == null || playerId < 0 || playerId >= players.Length || players[playerId] == null) return;
+            PlayerControllerB player = players[playerId];
+            if (player.isPlayerDead) return;
+            player.isPlayerDead = true;
+            player.isPlayerControlled = false;
+            player.health = 0;
+            player.causeOfDeath = (CauseOfDeath)causeOfDeath;
+            StartOfRound.Instance.livingPlayers--;
+        }
 
         /// <summary>Loses health, and dies at 0.</summary>
         public void DamagePlayer(int damageNumber, bool hasDamageSFX = true, bool callRPC = true, CauseOfDeath causeOfDeath = CauseOfDeath.Unknown, int deathAnimation = 0, bool fallDamage = false, Vector3 force = default)
