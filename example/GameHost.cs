@@ -25,7 +25,7 @@ namespace LethalLegends.Example
         public GameObject PluginObject { get; private set; }
         public LethalLegendsPlugin Plugin { get; private set; }
         public NetworkManager Network { get; private set; }
-        public StartOfRound Round { get; private set; }
+        public StartOfRound Round => StartOfRound.Instance;
         public TimeOfDay TimeOfDay { get; private set; }
         public Terminal Terminal { get; private set; }
         public PlayerControllerB LocalPlayer { get; private set; }
@@ -65,9 +65,8 @@ namespace LethalLegends.Example
             environment.AddComponent<RoundManager>();
             TimeOfDay = environment.AddComponent<TimeOfDay>();
             Terminal = new GameObject("Terminal").AddComponent<Terminal>();
-            Round = new GameObject("StartOfRound").AddComponent<StartOfRound>();
-            Round.gameObject.AddComponent<NetworkObject>();
-            Network.Spawn(Round.GetComponent<NetworkObject>());
+            var round = new GameObject("StartOfRound").AddComponent<StartOfRound>();
+            Network.Spawn(round.gameObject.AddComponent<NetworkObject>());
             Network.Spawn(environment.AddComponent<NetworkObject>());
             Network.Spawn(Terminal.gameObject.AddComponent<NetworkObject>());
 

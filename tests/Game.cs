@@ -107,6 +107,18 @@ namespace LethalLegends.Tests
             Game.Host.RunFrame();
         }
 
+        /// <summary>The host leaves and loads the save again: the round is destroyed and a new one starts.</summary>
+        public static void ReloadSave()
+        {
+            StartOfRound old = Game.Host.Round;
+            UnityEngine.Object.Destroy(old.gameObject);
+            var round = new UnityEngine.GameObject("StartOfRound").AddComponent<StartOfRound>();
+            Game.Host.Network.Spawn(round.gameObject.AddComponent<Unity.Netcode.NetworkObject>());
+            round.allPlayerScripts = old.allPlayerScripts;
+            round.livingPlayers = old.livingPlayers;
+            Game.Host.RunFrame();
+        }
+
         public static long Counter(string key) => AchievementProgressManager.GetCounter(key);
 
         public static bool Unlocked(string id) => AchievementManager.IsUnlocked(id);
