@@ -51,8 +51,6 @@ public class GrabbableObject : NetworkBehaviour
         player.isHoldingObject = true;
         playerHeldBy = player;
         isHeld = true;
-        isInShipRoom = player.isInHangarShipRoom;
-        isInElevator = player.isInElevator;
     }
 
     /// <summary>Starts or stops use when the battery allows; true when the item is used.</summary>
