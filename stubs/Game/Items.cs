@@ -65,12 +65,6 @@ public class GrabbableObject : NetworkBehaviour
         isBeingUsed = used;
     }
 
-    /// <summary>The item used on the holder's own client.</summary>
-    public void UseItemOnClient(bool buttonDown = true)
-    {
-        if (UseItemBatteries(!isBeingUsed, buttonDown)) ItemActivate(itemProperties.requiresBattery ? !isBeingUsed : buttonDown, buttonDown);
-    }
-
     /// <summary>The item used as the game syncs it to other clients.</summary>
     public void ActivateItemRpc(bool onOff, bool buttonDown)
     {
@@ -154,35 +148,40 @@ public class HauntedMaskItem : GrabbableObject
     private bool maskOn;
     private bool attaching;
     private bool finishedAttaching;
+    private float maskOnSince;
+    private float attachingSince;
 
-    /// <summary>Holding the button puts the mask on; a haunted mask begins to attach after it has been on long enough.</summary>
+    /// <summary>Holding the button puts the mask on; letting go takes it off unless it has begun to attach.</summary>
     public override void ItemActivate(bool used, bool buttonDown = true)
     {
         base.ItemActivate(used, buttonDown);
+        if (attaching || finishedAttaching) return;
         maskOn = buttonDown;
-        if (!buttonDown && attaching && !finishedAttaching) CancelAttachToPlayerOnLocalClient();
+        maskOnSince = Time.time;
     }
 
-    public void BeginAttachment()
+    /// <summary>A haunted mask worn for 5 s begins to attach, and 2 s later it has taken its wearer.</summary>
+    public override void Update()
     {
-        if (maskOn && maskIsHaunted) AttachToPlayerOnLocalClient();
+        if (maskOn && maskIsHaunted && !attaching && !finishedAttaching && Time.time - maskOnSince >= 5f)
+            AttachToPlayerOnLocalClient();
+        if (attaching && !finishedAttaching && Time.time - attachingSince >= 2f)
+        {
+            finishedAttaching = true;
+            playerHeldBy?.KillPlayer(Vector3.zero, false, CauseOfDeath.Suffocation);
+        }
     }
 
     private void AttachToPlayerOnLocalClient()
     {
         attaching = true;
+        attachingSince = Time.time;
     }
 
     private void CancelAttachToPlayerOnLocalClient()
     {
         attaching = false;
-    }
-
-    public void FinishAttaching()
-    {
-        if (!attaching) return;
-        finishedAttaching = true;
-        playerHeldBy?.KillPlayer(Vector3.zero, false, CauseOfDeath.Suffocation);
+        maskOn = false;
     }
 }
 

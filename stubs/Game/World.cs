@@ -314,11 +314,13 @@ public class ShipTeleporter : NetworkBehaviour
         yield return new WaitForSeconds(3f);
         if (target == null) yield break;
         Vector3 destination = teleporterPosition != null ? teleporterPosition.position : Vector3.zero;
+        target.shipTeleporterId = 1;
         target.DropAllHeldItemsAndSync();
-        target.TeleportPlayer(destination);
         target.isInElevator = true;
         target.isInHangarShipRoom = true;
         target.isInsideFactory = false;
+        target.TeleportPlayer(destination);
+        target.shipTeleporterId = -1;
     }
 
     /// <summary>Sends the player into the facility.</summary>
@@ -326,6 +328,7 @@ public class ShipTeleporter : NetworkBehaviour
     {
         PlayerControllerB player = StartOfRound.Instance.allPlayerScripts[playerObj];
         if (player == null || player.isPlayerDead) return;
+        player.shipTeleporterId = -1;
         player.DropAllHeldItemsAndSync();
         player.isInElevator = false;
         player.isInHangarShipRoom = false;
@@ -483,12 +486,6 @@ public class ShipAlarmCord : NetworkBehaviour
     {
         localClientHoldingCord = true;
         hornBlaring = true;
-    }
-
-    public void StopHorn()
-    {
-        localClientHoldingCord = false;
-        hornBlaring = false;
     }
 }
 
