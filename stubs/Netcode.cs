@@ -27,7 +27,6 @@ namespace Unity.Netcode
         public FastBufferWriter(int size, Allocator allocator, int maxSize = -1) { buffer = new byte[Math.Max(size, maxSize)]; }
 
         public int Length => position;
-        public int Capacity => buffer.Length;
 
         public static unsafe int GetWriteSize<T>() where T : unmanaged => sizeof(T);
 

@@ -2,6 +2,7 @@
 // plain effect that the plug-in's patches around it observe: a hit lowers enemyHP and kills at 0,
 // an attack on a player kills or damages that player.
 using System.Collections;
+using System.Collections.Generic;
 using GameNetcodeStuff;
 using Unity.Netcode;
 using UnityEngine;
@@ -55,6 +56,15 @@ public class EnemyAI : NetworkBehaviour
     {
         PlayerControllerB player = MeetPlayer(other);
         if (player != null) player.KillPlayer(Vector3.zero, true, cause);
+    }
+
+    /// <summary>The living enemies of the scene, each with its distance to the point.</summary>
+    public static IEnumerable<(EnemyAI Enemy, float Distance)> LivingAround(Vector3 position)
+    {
+        foreach (EnemyAI enemy in FindObjectsByType<EnemyAI>(FindObjectsSortMode.None))
+        {
+            if (!enemy.isEnemyDead) yield return (enemy, Vector3.Distance(enemy.transform.position, position));
+        }
     }
 
     protected static PlayerControllerB PlayerById(int playerId)

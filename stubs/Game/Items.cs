@@ -13,13 +13,11 @@ public class Item
     public string itemName = "";
     public bool isScrap;
     public float weight = 1f;
-    public int creditsWorth;
     public bool requiresBattery;
 }
 
 public class Battery
 {
-    public float charge = 1f;
     public bool empty;
 }
 
@@ -32,9 +30,7 @@ public class GrabbableObject : NetworkBehaviour
     public bool isBeingUsed;
     public bool isInShipRoom;
     public bool isInElevator;
-    public bool isInFactory = true;
     public bool scrapPersistedThroughRounds;
-    public bool deactivated;
     public PlayerControllerB playerHeldBy;
     public Battery insertedBattery = new Battery();
 
@@ -101,10 +97,9 @@ public class ShotgunItem : GrabbableObject
             if (Vector3.Distance(player.transform.position, shotgunPosition) <= 5f)
                 player.DamagePlayer(100, true, true, CauseOfDeath.Gunshots);
         }
-        foreach (EnemyAI enemy in Object.FindObjectsByType<EnemyAI>(FindObjectsSortMode.None))
+        foreach (var (enemy, distance) in EnemyAI.LivingAround(shotgunPosition))
         {
-            if (!enemy.isEnemyDead && Vector3.Distance(enemy.transform.position, shotgunPosition) <= 15f)
-                enemy.HitEnemyOnLocalClient(5, shotgunForward, isHeldByEnemy ? null : playerHeldBy, true, -1);
+            if (distance <= 15f) enemy.HitEnemyOnLocalClient(5, shotgunForward, isHeldByEnemy ? null : playerHeldBy, true, -1);
         }
     }
 }
@@ -254,10 +249,9 @@ public class StunGrenadeItem : GrabbableObject
         hasExploded = true;
         if (isHeld && playerHeldBy != null && !playerHeldBy.isPlayerDead)
             playerHeldBy.KillPlayer(Vector3.zero, true, CauseOfDeath.Blast);
-        foreach (EnemyAI enemy in Object.FindObjectsByType<EnemyAI>(FindObjectsSortMode.None))
+        foreach (var (enemy, distance) in EnemyAI.LivingAround(transform.position))
         {
-            if (!enemy.isEnemyDead && Vector3.Distance(enemy.transform.position, transform.position) <= 5f)
-                enemy.stunNormalizedTimer = 1f;
+            if (distance <= 5f) enemy.stunNormalizedTimer = 1f;
         }
         if (spawnDamagingShockwave) Landmine.SpawnExplosion(transform.position + Vector3.up * 0.2f, true, 0.5f, 3f, 40, 45f);
     }

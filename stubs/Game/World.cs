@@ -88,12 +88,6 @@ public class StartOfRound : NetworkBehaviour
         if (!inShipPhase) timeSinceRoundStarted += Time.deltaTime;
     }
 
-    public void ChangeLevel(int levelID)
-    {
-        SelectableLevel level = levels.FirstOrDefault(l => l.levelID == levelID);
-        if (level != null) ChangeLevelClientRpc(levelID, 0);
-    }
-
     public void ChangeLevelClientRpc(int levelID, int newGroupCreditsAmount)
     {
         currentLevel = levels.FirstOrDefault(l => l.levelID == levelID) ?? currentLevel;
@@ -161,7 +155,6 @@ public class TimeOfDay : NetworkBehaviour
     public int profitQuota = 130;
     public int quotaFulfilled;
     public int timesFulfilledQuota;
-    public int daysUntilDeadline = 3;
 
     private void Awake() => Instance = this;
 
@@ -173,7 +166,6 @@ public class TimeOfDay : NetworkBehaviour
         int overtime = Mathf.Max(0, quotaFulfilled - profitQuota);
         profitQuota += 100 + 100 * timesFulfilledQuota / 2;
         quotaFulfilled = 0;
-        daysUntilDeadline = 3;
         SyncNewProfitQuotaClientRpc(profitQuota, overtime, timesFulfilledQuota);
     }
 
@@ -192,7 +184,6 @@ public class TerminalNode
     public int buyItemIndex = -1;
     public bool isConfirmationNode;
     public int itemCost;
-    public int buyVehicleIndex = -1;
 }
 
 public class Terminal : NetworkBehaviour
@@ -200,7 +191,6 @@ public class Terminal : NetworkBehaviour
     public int groupCredits = 60;
     public int numberOfItemsInDropship;
     public Item[] buyableItemsList = new Item[0];
-    public List<int> orderedItemsFromTerminal = new List<int>();
 
     /// <summary>Buys the node's item when the credits cover it: credits go down, the dropship gets it.</summary>
     public void LoadNewNodeIfAffordable(TerminalNode node)
@@ -209,7 +199,6 @@ public class Terminal : NetworkBehaviour
         if (node.itemCost > groupCredits) return;
         groupCredits -= node.itemCost;
         numberOfItemsInDropship++;
-        orderedItemsFromTerminal.Add(node.buyItemIndex);
     }
 
     public void SyncGroupCreditsClientRpc(int newGroupCredits, int numItemsInShip)
@@ -403,10 +392,9 @@ public class Landmine : NetworkBehaviour, IHittable
             if (distance < killRange) player.KillPlayer(Vector3.zero, true, CauseOfDeath.Blast);
             else if (distance < damageRange) player.DamagePlayer(nonLethalDamage, true, true, CauseOfDeath.Blast);
         }
-        foreach (EnemyAI enemy in Object.FindObjectsByType<EnemyAI>(FindObjectsSortMode.None))
+        foreach (var (enemy, distance) in EnemyAI.LivingAround(explosionPosition))
         {
-            if (!enemy.isEnemyDead && Vector3.Distance(enemy.transform.position, explosionPosition) < damageRange)
-                enemy.HitEnemyOnLocalClient(Vector3.Distance(enemy.transform.position, explosionPosition) < killRange ? 6 : 3, Vector3.zero, null, false, -1);
+            if (distance < damageRange) enemy.HitEnemyOnLocalClient(distance < killRange ? 6 : 3, Vector3.zero, null, false, -1);
         }
     }
 
@@ -491,6 +479,5 @@ public class ShipAlarmCord : NetworkBehaviour
 
 public class DeadBodyInfo : MonoBehaviour
 {
-    public PlayerControllerB playerScript;
     public GrabbableObject grabBodyObject;
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
         public override int GetHashCode() => instanceId;
 
@@ -153,16 +152,7 @@ namespace UnityEngine
         /// <summary>Calls the named method, with the argument, on every behaviour of this object that has it.</summary>
         public void SendMessage(string methodName, object value)
         {
-            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToList())
-            {
-                for (Type type = behaviour.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
-                {
-                    MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (method == null) continue;
-                    method.Invoke(behaviour, method.GetParameters().Length == 1 ? new[] { value } : null);
-                    break;
-                }
-            }
+            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToList()) behaviour.Invoke(methodName, value);
         }
 
         public static GameObject Find(string name) => All.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
@@ -237,20 +227,29 @@ namespace UnityEngine
     {
         public static readonly List<MonoBehaviour> Live = new List<MonoBehaviour>();
         private static readonly List<Coroutine> Running = new List<Coroutine>();
+        private static readonly Dictionary<(Type, string), MethodInfo> Messages = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary>Calls the named engine message (Awake, Update, OnGUI, ...) if this behaviour declares it.</summary>
-        public void Invoke(string message)
+        /// <summary>
+        /// Calls the named engine message (Awake, Update, OnGUI, OnTriggerExit, ...) if this behaviour
+        /// declares it, passing the argument to a method that takes one; a returned coroutine is started.
+        /// </summary>
+        public void Invoke(string message, object argument = null)
         {
-            for (Type type = GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+            MethodInfo method = FindMessage(GetType(), message);
+            if (method == null) return;
+            object result = method.Invoke(this, method.GetParameters().Length == 1 ? new[] { argument } : null);
+            if (result is IEnumerator routine) StartCoroutine(routine);
+        }
+
+        private static MethodInfo FindMessage(Type behaviourType, string message)
+        {
+            if (Messages.TryGetValue((behaviourType, message), out MethodInfo found)) return found;
+            for (Type type = behaviourType; found == null && type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
-                MethodInfo method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (method != null)
-                {
-                    object result = method.Invoke(this, null);
-                    if (result is IEnumerator routine) StartCoroutine(routine);
-                    return;
-                }
+                found = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == message && m.GetParameters().Length <= 1);
             }
+            return Messages[(behaviourType, message)] = found;
         }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -356,7 +355,6 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root => parentValue == null ? this : parentValue.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -396,14 +394,7 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
 
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentValue)
-                if (t == other) return true;
-            return false;
-        }
-
-        public T GetComponentInParentInternal<T>()
+        public new T GetComponentInParent<T>()
         {
             for (Transform t = this; t != null; t = t.parentValue)
             {
@@ -412,8 +403,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public new T GetComponentInParent<T>() => GetComponentInParentInternal<T>();
         public new T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public new T[] GetComponentsInChildren<T>()

@@ -81,7 +81,6 @@ namespace UnityEngine
         public Texture Texture;
         public Rect ScreenRect;
         public Color Color;
-        public override string ToString() => $"{ScreenRect.x:0},{ScreenRect.y:0} {Text ?? "[texture " + Texture?.name + "]"}";
     }
 
     public static class GUI

@@ -21,7 +21,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
     }
 
     public struct Vector2
