@@ -123,7 +123,7 @@ namespace LethalLegends.Tests
             Game.Host.Round.ShipLeave();
             Game.Host.Round.StartCoroutine(Game.Host.Round.EndOfGame());
             Game.Host.Round.SetShipReadyToLand();
-            Local.isInHangarShipRoom = Local.isInElevator = true;
+            BackInShip();
             Revive(Local);
         }
     }

@@ -140,9 +140,7 @@ namespace LethalLegends.Tests
                 BeginDay("20 Adamance");
                 inverse.PressTeleportButtonOnLocalClient();
                 Assert.True(Local.isInsideFactory);
-                Local.isInsideFactory = false;
-                Local.isInHangarShipRoom = Local.isInElevator = true;
-                Local.transform.position = Vector3.zero;
+                BackInShip();
                 EndDay();
             }
             Assert.Equal(2, Counter("fun.inverse_teleport_survival_streak"));
@@ -154,9 +152,7 @@ namespace LethalLegends.Tests
             Assert.Equal(0, Counter("fun.inverse_teleport_survival_streak"));
             EndDay();
             Revive(Local);
-            Local.isInsideFactory = false;
-            Local.isInHangarShipRoom = Local.isInElevator = true;
-            Local.transform.position = Vector3.zero;
+            BackInShip();
         }
 
         [Fact]

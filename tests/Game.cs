@@ -45,6 +45,13 @@ namespace LethalLegends.Tests
         }
 
         public static bool OnScreen(string text) => GUI.Drawn.Any(d => d.Text == text);
+
+        /// <summary>Clicks a text on the screen (the first one, or the given occurrence) and runs the frame that takes the click.</summary>
+        public static void Click(string text, int occurrence = 0)
+        {
+            Assert.True(Host.ClickText(text, occurrence), text + " is not on the screen");
+            Host.RunFrame();
+        }
     }
 }
 
@@ -84,6 +91,14 @@ namespace LethalLegends.Tests
             item.itemProperties = new Item { itemName = itemName, name = assetName ?? itemName, isScrap = true };
             item.scrapValue = value;
             return item;
+        }
+
+        /// <summary>The local player is back in the ship room, out of the facility.</summary>
+        public static void BackInShip()
+        {
+            Local.isInsideFactory = false;
+            Local.isInHangarShipRoom = Local.isInElevator = true;
+            Local.transform.position = UnityEngine.Vector3.zero;
         }
 
         /// <summary>The ship lands on the moon and its doors open.</summary>

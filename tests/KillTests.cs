@@ -16,7 +16,6 @@ namespace LethalLegends.Tests
             T enemy = Spawn<T>();
             enemy.enemyHP = hp;
             enemy.transform.position = at;
-            Game.Host.Round.GetComponent<RoundManager>();
             RoundManager.Instance.SpawnedEnemies.Add(enemy);
             return enemy;
         }
@@ -58,15 +57,11 @@ namespace LethalLegends.Tests
             Game.Settle();
             host.PressKey("k");
             host.RunFrame();
-            Assert.True(host.ClickText("KILLS"));
-            host.RunFrame();
-            Assert.True(host.ClickText("LOCKED"));
-            host.RunFrame();
+            Game.Click("KILLS");
+            Game.Click("LOCKED");
             Assert.True(Game.OnScreen("3 / 5"));
-            host.ClickText("ALL");
-            host.RunFrame();
-            host.ClickText("ALL", 1);
-            host.RunFrame();
+            Game.Click("ALL");
+            Game.Click("ALL", 1);
             host.PressKey("k");
 
             for (int i = 0; i < 2; i++) Hit(Enemy<FlowermanAI>(), Local);

@@ -35,9 +35,7 @@ namespace LethalLegends.Tests
                 scrap = Scrap("Gold bar", scrapValue);
                 scrap.GrabItemOnClient();
             }
-            Local.isInsideFactory = false;
-            Local.isInHangarShipRoom = Local.isInElevator = true;
-            Local.transform.position = Vector3.zero;
+            BackInShip();
             if (scrap != null)
             {
                 Local.SetItemInElevator(true, true, scrap);

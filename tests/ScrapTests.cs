@@ -28,12 +28,6 @@ namespace LethalLegends.Tests
             Local.isInsideFactory = true;
         }
 
-        private static void BackInShip()
-        {
-            Local.isInHangarShipRoom = Local.isInElevator = true;
-            Local.isInsideFactory = false;
-        }
-
         [Fact]
         public void A_pickup_and_a_purchase_unlock_scrap_achievements_and_count()
         {

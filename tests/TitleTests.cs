@@ -56,8 +56,7 @@ namespace LethalLegends.Tests
             host.RunFrame();
             try
             {
-                Assert.True(host.ClickText("TITLES"));
-                host.RunFrame();
+                Game.Click("TITLES");
                 GUIDrawn label = GUI.Drawn.First(d => d.Text == "Don't Drop the Soap");
                 GUIDrawn equip = GUI.Drawn.First(d => d.Text == "EQUIP" && System.Math.Abs(d.ScreenRect.center.y - label.ScreenRect.center.y) < 20f);
                 host.Click(equip.ScreenRect.center.x, equip.ScreenRect.center.y);
@@ -78,8 +77,7 @@ namespace LethalLegends.Tests
                 Assert.Equal("", TitleManager.GetSelectedTitle());
                 Assert.Equal("", TitleNetworkManager.GetPlayerTitle(0));
                 Assert.False(text.gameObject.activeSelf);
-                Assert.True(host.ClickText("ACHIEVEMENTS"));
-                host.RunFrame();
+                Game.Click("ACHIEVEMENTS");
             }
             finally
             {

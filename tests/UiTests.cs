@@ -13,12 +13,6 @@ namespace LethalLegends.Tests
     {
         private static int UnlockedCount => AchievementManager.GetAll().Count(a => AchievementManager.IsUnlocked(a.Id));
 
-        private static void Click(string text, int occurrence = 0)
-        {
-            Assert.True(Game.Host.ClickText(text, occurrence), text + " is not on the screen");
-            Game.Host.RunFrame();
-        }
-
         [Fact]
         public void Unlock_shows_the_popup_and_plays_the_rarity_sound_once()
         {
@@ -57,18 +51,18 @@ namespace LethalLegends.Tests
             Assert.True(Game.OnScreen("294 ACHIEVEMENTS"));
             Assert.True(Game.OnScreen("???"));
 
-            Click("DEATHS");
+            Game.Click("DEATHS");
             Assert.True(Game.OnScreen("63 ACHIEVEMENTS"));
-            Click("UNLOCKED");
+            Game.Click("UNLOCKED");
             int unlockedDeaths = AchievementManager.GetAll().Count(a => a.Category == AchievementCategory.Deaths && AchievementManager.IsUnlocked(a.Id));
             Assert.True(Game.OnScreen($"{unlockedDeaths} ACHIEVEMENTS"));
-            Click("LOCKED");
-            Click("KILLS");
+            Game.Click("LOCKED");
+            Game.Click("KILLS");
             Assert.Contains(GUI.Drawn, d => System.Text.RegularExpressions.Regex.IsMatch(d.Text ?? "", @"^\d+ / \d+$"));
-            Click("ALL");
-            Click("ALL", 1);
+            Game.Click("ALL");
+            Game.Click("ALL", 1);
 
-            Click("X");
+            Game.Click("X");
             Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
             Assert.False(Cursor.visible);
             Assert.True(jump.enabled);
@@ -105,12 +99,12 @@ namespace LethalLegends.Tests
             host.RunFrame();
             try
             {
-                Click("FR");
+                Game.Click("FR");
                 Assert.True(Game.OnScreen("TA COLLECTION DE SUCCÈS"));
                 Assert.True(Game.OnScreen($"{UnlockedCount} / 294 succès débloqués"));
                 Game.Seconds(10.5f);
                 Assert.Contains("Language = fr", File.ReadAllText(host.ConfigFile));
-                Click("EN");
+                Game.Click("EN");
                 Assert.True(Game.OnScreen("YOUR ACHIEVEMENT COLLECTION"));
             }
             finally
