@@ -92,7 +92,15 @@ namespace LethalLegends.Example
             cameraObject.transform.localPosition = new Vector3(0f, 2.4f, 0f);
             Round.allPlayerScripts = players;
             Round.livingPlayers = 1;
-            Round.connectedPlayersAmount = 0;
+
+            // The ship: its transform, and its bounds, a box around the players' starting point.
+            var ship = new GameObject("HangarShip");
+            Round.elevatorTransform = ship.transform;
+            var bounds = new GameObject("ShipBounds").AddComponent<BoxCollider>();
+            bounds.transform.SetParent(ship.transform, false);
+            bounds.center = new Vector3(0f, 3f, 0f);
+            bounds.size = new Vector3(12f, 6f, 24f);
+            Round.shipBounds = bounds;
             GameNetworkManager.Instance.localPlayerController = LocalPlayer;
 
             Network.StartHost();

@@ -108,21 +108,35 @@ namespace LethalLegends.Tests
         }
 
         [Fact]
-        public void A_death_within_60_s_of_the_doors_opening_is_a_speedrun_and_within_30_s_stillborn()
+        public void A_death_within_60_s_of_the_doors_opening_is_a_speedrun_30_s_before_take_off_ryanair_and_beside_the_ship_a_photo_finish()
         {
+            StartOfRound round = Game.Host.Round;
             Revive(Local);
-            Game.Host.Round.StartCoroutine(Game.Host.Round.openingDoorsSequence());
-            Game.Seconds(45f);
+            round.StartCoroutine(round.openingDoorsSequence());
+            Game.Seconds(35f);
             Local.isInHangarShipRoom = Local.isInElevator = false;
+            Local.transform.position = new Vector3(0f, 0f, 40f);
 
             Local.KillPlayer(Vector3.zero, true, CauseOfDeath.Mauling);
             Game.Host.RunFrame();
 
             Assert.True(Unlocked("death_speedrun_any_death"));
             Assert.False(Unlocked("death_mort_ne"));
-            Game.Host.Round.ShipLeave();
-            Game.Host.Round.StartCoroutine(Game.Host.Round.EndOfGame());
-            Game.Host.Round.SetShipReadyToLand();
+            Assert.False(Unlocked("death_photo_finish"));
+            Game.Seconds(10f);
+            round.ShipLeave();
+            Assert.True(Unlocked("death_ryanair"));
+            round.StartCoroutine(round.EndOfGame());
+            round.SetShipReadyToLand();
+
+            Revive(Local);
+            round.StartCoroutine(round.openingDoorsSequence());
+            Local.transform.position = new Vector3(0f, 0f, 15f);
+            Local.KillPlayer(Vector3.zero, true, CauseOfDeath.Mauling);
+            Assert.True(Unlocked("death_photo_finish"));
+            round.ShipLeave();
+            round.StartCoroutine(round.EndOfGame());
+            round.SetShipReadyToLand();
             BackInShip();
             Revive(Local);
         }

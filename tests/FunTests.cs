@@ -47,6 +47,63 @@ namespace LethalLegends.Tests
         }
 
         [Fact]
+        public void Beaming_up_a_teammate_onto_the_pad_at_low_health_beside_a_monster_or_as_a_body_unlocks_the_operator_awards()
+        {
+            Revive(Local);
+            PlayerControllerB teammate = Game.Host.Round.allPlayerScripts[1];
+            teammate.isPlayerControlled = true;
+            ShipTeleporter teleporter = Spawn<ShipTeleporter>();
+            teleporter.buttonTrigger = Spawn<InteractTrigger>();
+            teleporter.teleporterPosition = new GameObject("TeleporterPad").transform;
+            teleporter.teleporterPosition.position = new Vector3(0f, 0f, -8f);
+            Game.Host.Round.mapScreen = Spawn<ManualCameraRenderer>();
+            Game.Host.Round.mapScreen.targetedPlayer = teammate;
+            var outside = new Vector3(60f, 0f, 0f);
+            void Beam()
+            {
+                teammate.UpdatePlayerPositionRpc(outside, false, false, false, true);
+                teleporter.PressTeleportButtonOnLocalClient();
+                Game.Seconds(3.2f);
+            }
+
+            Beam();
+            Assert.True(Unlocked("fun_scientifique_fou"));
+            Assert.False(Unlocked("fun_ange_de_la_mort"));
+
+            SandSpiderAI spider = Spawn<SandSpiderAI>();
+            spider.transform.position = outside + new Vector3(3f, 0f, 0f);
+            RoundManager.Instance.SpawnedEnemies.Add(spider);
+            teammate.DamageOnOtherClients(85, 15);
+            Beam();
+            Assert.True(Unlocked("fun_ange_de_la_mort"));
+
+            Assert.False(Unlocked("fun_too_late"));
+            spider.OnCollideWithPlayer(teammate.GetComponent<Collider>());
+            Assert.True(teammate.isPlayerDead);
+            Beam();
+            Assert.True(Unlocked("fun_too_late"));
+            Revive(teammate);
+            teammate.isPlayerControlled = false;
+        }
+
+        [Fact]
+        public void Five_minutes_of_music_from_the_latest_start_of_the_boombox_unlock_spotify()
+        {
+            Revive(Local);
+            BoomboxItem boombox = Held<BoomboxItem>();
+            boombox.ItemActivate(true, true);
+            Game.Seconds(200f);
+            boombox.ItemActivate(false, true);
+            boombox.ItemActivate(true, true);
+            Game.Seconds(200f);
+            Assert.False(Unlocked("fun_spotify"));
+            Game.Seconds(105f);
+            Assert.True(Unlocked("fun_spotify"));
+            boombox.ItemActivate(false, true);
+            Local.DropAllHeldItemsAndSync();
+        }
+
+        [Fact]
         public void A_ring_by_another_player_or_on_another_moon_counts_nothing()
         {
             long rings = Counter("fun.total_company_bell_rings");
@@ -63,14 +120,18 @@ namespace LethalLegends.Tests
         }
 
         [Fact]
-        public void A_noisemaker_used_25_times_unlocks_the_signalling()
+        public void A_noisemaker_used_25_times_unlocks_the_signalling_and_heard_by_an_eyeless_dog_over_here()
         {
             Revive(Local);
             NoisemakerProp horn = Held<NoisemakerProp>();
+            Spawn<MouthDogAI>().transform.position = new Vector3(0f, 0f, 200f);
             for (int i = 0; i < 24; i++) horn.ItemActivate(true, true);
             Assert.False(Unlocked("fun_signalisation"));
+            Assert.False(Unlocked("fun_par_ici"));
+            Spawn<MouthDogAI>().transform.position = new Vector3(8f, 0f, 0f);
             horn.ItemActivate(true, true);
             Assert.True(Unlocked("fun_signalisation"));
+            Assert.True(Unlocked("fun_par_ici"));
             Local.DropAllHeldItemsAndSync();
         }
 
@@ -159,12 +220,15 @@ namespace LethalLegends.Tests
         public void The_ship_horn_counts_only_from_the_ship_room()
         {
             Revive(Local);
+            ShipAlarmCord cord = Spawn<ShipAlarmCord>();
             Local.isInHangarShipRoom = false;
-            Spawn<ShipAlarmCord>().HoldCordDown();
+            cord.HoldCordDown();
             Assert.False(Unlocked("fun_tut_tut_fdp"));
+            cord.StopHorn();
             Local.isInHangarShipRoom = true;
-            Spawn<ShipAlarmCord>().HoldCordDown();
+            cord.HoldCordDown();
             Assert.True(Unlocked("fun_tut_tut_fdp"));
+            cord.StopHorn();
         }
     }
 }

@@ -67,7 +67,61 @@ namespace LethalLegends.Tests
             for (int i = 0; i < 2; i++) Hit(Enemy<FlowermanAI>(), Local);
             Assert.True(Unlocked("kill_briseur_de_nuques"));
             Assert.True(Unlocked("kill_penta_kill"));
+            Hit(Enemy<DoublewingAI>(), Local);
+            Assert.True(Unlocked("kill_chasseur_de_pigeons"));
             EndDay();
+        }
+
+        [Fact]
+        public void A_bracken_angered_within_3_s_of_a_look_and_a_flea_hit_off_a_teammate_unlock_special_kills()
+        {
+            Revive(Local);
+            FlowermanAI slow = Enemy<FlowermanAI>();
+            slow.LookAtFlowermanTrigger((int)Local.playerClientId);
+            Game.Seconds(3.5f);
+            slow.EnterAngerModeClientRpc(10f);
+            Assert.False(Unlocked("kill_baisse_les_yeux"));
+            FlowermanAI quick = Enemy<FlowermanAI>();
+            quick.LookAtFlowermanTrigger((int)Local.playerClientId);
+            Game.Seconds(1f);
+            quick.EnterAngerModeClientRpc(10f);
+            Assert.True(Unlocked("kill_baisse_les_yeux"));
+
+            Collider feet = Local.GetComponent<Collider>();
+            CentipedeAI own = Enemy<CentipedeAI>();
+            own.OnCollideWithPlayer(feet);
+            Hit(own, Local, force: 1);
+            Assert.False(Unlocked("kill_ange_guardien"));
+            PlayerControllerB teammate = Game.Host.Round.allPlayerScripts[2];
+            teammate.isPlayerControlled = true;
+            CentipedeAI flea = Enemy<CentipedeAI>();
+            flea.OnCollideWithPlayer(teammate.GetComponent<Collider>());
+            Hit(flea, Local, force: 1);
+            Assert.True(Unlocked("kill_ange_guardien"));
+            teammate.isPlayerControlled = false;
+            Revive(Local);
+        }
+
+        [Fact]
+        public void A_kill_counts_as_stunned_only_while_the_stun_lasts()
+        {
+            Revive(Local);
+            var at = new Vector3(40f, 0f, 0f);
+            PumaAI late = Enemy<PumaAI>(at: at);
+            StunGrenadeItem grenade = Spawn<StunGrenadeItem>();
+            grenade.transform.position = at;
+            grenade.ExplodeStunGrenade();
+            Game.Seconds(5f);
+            Hit(late, Local);
+            Assert.False(Unlocked("kill_palpatine"));
+
+            PumaAI stunned = Enemy<PumaAI>(at: at);
+            grenade = Spawn<StunGrenadeItem>();
+            grenade.transform.position = at;
+            grenade.ExplodeStunGrenade();
+            Game.Seconds(1f);
+            Hit(stunned, Local);
+            Assert.True(Unlocked("kill_palpatine"));
         }
 
         [Fact]
@@ -91,12 +145,13 @@ namespace LethalLegends.Tests
         {
             Revive(Local);
             BeginDay();
+            long shovelKills = Counter("kills.by_weapon.shovel");
             GrabbableObject shovel = Spawn<Shovel>();
             shovel.itemProperties = new Item { itemName = "Shovel", name = "Shovel" };
             Local.ItemSlots[0] = shovel;
             Local.currentlyHeldObjectServer = shovel;
             Hit(Enemy<BaboonBirdAI>(), Local, hitID: 1);
-            Assert.Equal(1, Counter("kills.by_weapon.shovel"));
+            Assert.Equal(shovelKills + 1, Counter("kills.by_weapon.shovel"));
             Assert.True(Unlocked("kill_bonk"));
             Local.DropAllHeldItemsAndSync();
 
@@ -143,14 +198,37 @@ namespace LethalLegends.Tests
         }
 
         [Fact]
-        public void Teammate_combat_is_synced_by_the_server_and_avenging_a_teammate_unlocks_vengeance()
+        public void Teammate_combat_is_synced_by_the_server_and_the_last_survivor_avenging_a_strangled_teammate_unlocks_vengeance()
         {
             var network = Game.Host.Network;
             Revive(Local);
-            BeginDay();
             PlayerControllerB teammate = Game.Host.Round.allPlayerScripts[1];
             teammate.isPlayerControlled = true;
             network.ConnectClient(1);
+            BeginDay();
+            Hit(Enemy<CrawlerAI>(), Local);
+            Assert.False(Unlocked("kill_the_last_of_us"));
+
+            FlowermanAI bracken = Enemy<FlowermanAI>();
+            bracken.inSpecialAnimationWithPlayer = teammate;
+            bracken.StartCoroutine(bracken.killAnimation());
+            Game.Host.RunFrame();
+            Assert.True(teammate.isPlayerDead);
+            Assert.False(Unlocked("kill_vengeance"));
+            GrabbableObject shovel = Spawn<Shovel>();
+            shovel.itemProperties = new Item { itemName = "Shovel", name = "Shovel" };
+            shovel.GrabItemOnClient();
+            Hit(bracken, Local, hitID: 1);
+            Assert.True(Unlocked("kill_vengeance"));
+            Assert.True(Unlocked("kill_john_wick"));
+            Assert.True(Unlocked("kill_the_last_of_us"));
+            for (int i = 0; i < 8; i++) Hit(Enemy<CrawlerAI>(), Local);
+            Assert.False(Unlocked("kill_1v9_carry"));
+            Hit(Enemy<CrawlerAI>(), Local);
+            Assert.True(Unlocked("kill_1v9_carry"));
+            Local.DropAllHeldItemsAndSync();
+
+            // Another game's client reports its own death to this host, which names it and broadcasts it.
             HoarderBugAI bug = Enemy<HoarderBugAI>();
             network.CustomMessagingManager.Outbox.Clear();
 
@@ -163,8 +241,9 @@ namespace LethalLegends.Tests
                 reader.ReadValueSafe(out bool killed);
                 Assert.Equal((bug.NetworkObjectId, 1UL, true), (enemyId, victim, killed));
             }
-            Hit(bug, Local);
-            Assert.True(Unlocked("kill_vengeance"));
+            network.DisconnectClient(1);
+            Revive(teammate);
+            teammate.isPlayerControlled = false;
 
             // A client session: updates come only from the server, in full.
             network.Shutdown();

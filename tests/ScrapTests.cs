@@ -44,24 +44,38 @@ namespace LethalLegends.Tests
             BackInShip();
             EndDay();
 
-            Terminal.groupCredits = 100;
+            Terminal.SyncGroupCreditsClientRpc(400, 2);
             long spent = Counter("scrap.total_credits_spent");
+            Terminal.orderAmount = 10;
             Buy(Order("Shovel", 30));
-            Assert.Equal(70, Terminal.groupCredits);
+            Terminal.orderAmount = 1;
+            Assert.Equal((100, 12), (Terminal.groupCredits, Terminal.numberOfItemsInDropship));
             Assert.True(Unlocked("scrap_premier_achat"));
             Assert.True(Unlocked("scrap_yorrick"));
-            Assert.Equal(spent + 30, Counter("scrap.total_credits_spent"));
+            Assert.True(Unlocked("scrap_amazon_prime"));
+            Assert.Equal(spent + 300, Counter("scrap.total_credits_spent"));
+        }
+
+        [Fact]
+        public void A_route_and_a_decoration_set_the_credits_that_the_wealth_awards_read()
+        {
+            Assert.False(Unlocked("scrap_nouveau_riche"));
+            Game.Host.Round.ChangeLevelClientRpc(0, 1500);
+            Assert.True(Unlocked("scrap_nouveau_riche"));
+            Assert.False(Unlocked("scrap_rsa"));
+            Game.Host.Round.BuyShipUnlockableClientRpc(0, 7);
+            Assert.True(Unlocked("scrap_rsa"));
         }
 
         [Fact]
         public void An_order_the_credits_do_not_cover_buys_and_records_nothing()
         {
-            Terminal.groupCredits = 10;
-            int inDropship = Terminal.numberOfItemsInDropship;
+            Terminal.SyncGroupCreditsClientRpc(250, 0);
             long spent = Counter("scrap.total_credits_spent");
-            Buy(Order("Jetpack", 700));
-            Assert.Equal(10, Terminal.groupCredits);
-            Assert.Equal(inDropship, Terminal.numberOfItemsInDropship);
+            Terminal.orderAmount = 10;
+            Buy(Order("Shovel", 30));
+            Terminal.orderAmount = 1;
+            Assert.Equal((250, 0), (Terminal.groupCredits, Terminal.numberOfItemsInDropship));
             Assert.Equal(spent, Counter("scrap.total_credits_spent"));
         }
 

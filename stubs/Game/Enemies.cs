@@ -22,6 +22,18 @@ public class EnemyAI : NetworkBehaviour
     public PlayerControllerB inSpecialAnimationWithPlayer;
     public PlayerControllerB targetPlayer;
 
+    /// <summary>A stun wears off over this many seconds.</summary>
+    private const float StunSeconds = 3f;
+
+    /// <summary>A stun counts down to 0 as frames pass.</summary>
+    public virtual void Update()
+    {
+        if (stunNormalizedTimer > 0f) stunNormalizedTimer = Mathf.Max(0f, stunNormalizedTimer - Time.deltaTime / StunSeconds);
+    }
+
+    /// <summary>A noise heard within its range; most enemies ignore it.</summary>
+    public virtual void DetectNoise(Vector3 noisePosition, float noiseLoudness) { }
+
     public virtual void HitEnemy(int force = 1, PlayerControllerB playerWhoHit = null, bool playHitSFX = false, int hitID = -1)
     {
         if (isEnemyDead) return;
@@ -161,11 +173,13 @@ public class CentipedeAI : EnemyAI
     public PlayerControllerB clingingToPlayer;
     private bool inDroppingOffPlayerAnim;
 
-    /// <summary>Clings to the player it falls on.</summary>
+    /// <summary>Clings to the player it falls on: its clinging state is 3.</summary>
     public override void OnCollideWithPlayer(Collider other)
     {
         PlayerControllerB player = MeetPlayer(other);
-        if (player != null && clingingToPlayer == null) clingingToPlayer = player;
+        if (player == null || clingingToPlayer != null) return;
+        clingingToPlayer = player;
+        currentBehaviourStateIndex = 3;
     }
 
     private float nextBite;
@@ -179,11 +193,17 @@ public class CentipedeAI : EnemyAI
         if (clingingToPlayer.isPlayerDead) StopClingingToPlayer(true);
     }
 
-    private void Update() => DamagePlayerOnIntervals();
+    public override void Update()
+    {
+        base.Update();
+        DamagePlayerOnIntervals();
+    }
 
+    /// <summary>Lets go of the player and leaves its clinging state.</summary>
     public void StopClingingToPlayer(bool playerDead)
     {
         clingingToPlayer = null;
+        currentBehaviourStateIndex = 0;
     }
 
     public override void HitEnemy(int force = 1, PlayerControllerB playerWhoHit = null, bool playHitSFX = false, int hitID = -1)
@@ -241,17 +261,27 @@ public class FlowermanAI : EnemyAI
 {
     public bool angerModeActive;
 
+    /// <summary>Holds the player it caught (their inAnimationWithEnemy is this Bracken), then strangles them.</summary>
     public IEnumerator killAnimation()
     {
+        PlayerControllerB victim = inSpecialAnimationWithPlayer;
+        if (victim != null) victim.inAnimationWithEnemy = this;
         yield return null;
-        if (inSpecialAnimationWithPlayer != null) inSpecialAnimationWithPlayer.KillPlayer(Vector3.zero, true, CauseOfDeath.Strangulation);
+        if (victim == null) yield break;
+        victim.KillPlayer(Vector3.zero, true, CauseOfDeath.Strangulation);
+        victim.inAnimationWithEnemy = null;
         inSpecialAnimationWithPlayer = null;
     }
 
     /// <summary>A player looking at it.</summary>
     public void LookAtFlowermanTrigger(int playerObj) { }
 
-    public void EnterAngerModeClientRpc(float angerTime) => angerModeActive = true;
+    /// <summary>Turns angry: its anger state is 2.</summary>
+    public void EnterAngerModeClientRpc(float angerTime)
+    {
+        angerModeActive = true;
+        currentBehaviourStateIndex = 2;
+    }
 
     public override void HitEnemy(int force = 1, PlayerControllerB playerWhoHit = null, bool playHitSFX = false, int hitID = -1) => base.HitEnemy(force, playerWhoHit, playHitSFX, hitID);
 
@@ -266,7 +296,17 @@ public class MouthDogAI : EnemyAI
         PlayerById(playerId)?.KillPlayer(Vector3.zero, true, CauseOfDeath.Mauling);
     }
 
-    public void EnrageDogOnLocalClient(Vector3 targetPosition, float distanceToNoise, bool approximatePosition = true, bool fullyEnrage = false) { }
+    public Vector3 destination;
+
+    /// <summary>A noise it hears enrages it.</summary>
+    public override void DetectNoise(Vector3 noisePosition, float noiseLoudness)
+        => EnrageDogOnLocalClient(noisePosition, Vector3.Distance(transform.position, noisePosition));
+
+    /// <summary>Turns on the noise: it heads for where it heard it.</summary>
+    public void EnrageDogOnLocalClient(Vector3 targetPosition, float distanceToNoise, bool approximatePosition = true, bool fullyEnrage = false)
+    {
+        destination = targetPosition;
+    }
 
     public override void HitEnemy(int force = 1, PlayerControllerB playerWhoHit = null, bool playHitSFX = false, int hitID = -1) => base.HitEnemy(force, playerWhoHit, playHitSFX, hitID);
 }
@@ -337,6 +377,11 @@ public class FlowerSnakeEnemy : EnemyAI
         clingingToPlayer = null;
     }
 
+    public override void HitEnemy(int force = 1, PlayerControllerB playerWhoHit = null, bool playHitSFX = false, int hitID = -1) => base.HitEnemy(force, playerWhoHit, playHitSFX, hitID);
+}
+
+public class DoublewingAI : EnemyAI
+{
     public override void HitEnemy(int force = 1, PlayerControllerB playerWhoHit = null, bool playHitSFX = false, int hitID = -1) => base.HitEnemy(force, playerWhoHit, playHitSFX, hitID);
 }
 

@@ -183,11 +183,19 @@ public class HauntedMaskItem : GrabbableObject
 public class NoisemakerProp : GrabbableObject
 {
     public AudioSource noiseAudio;
+    public float noiseRange = 30f;
 
+    /// <summary>Sounds: the living enemies within its range hear the noise where it is (in its holder's hands).</summary>
     public override void ItemActivate(bool used, bool buttonDown = true)
     {
         base.ItemActivate(used, buttonDown);
-        if (buttonDown && noiseAudio != null) noiseAudio.Play();
+        if (!buttonDown) return;
+        if (noiseAudio != null) noiseAudio.Play();
+        Vector3 position = playerHeldBy != null ? playerHeldBy.transform.position : transform.position;
+        foreach (var (enemy, distance) in EnemyAI.LivingAround(position))
+        {
+            if (distance <= noiseRange) enemy.DetectNoise(position, 1f);
+        }
     }
 }
 
@@ -195,6 +203,14 @@ public class BoomboxItem : GrabbableObject
 {
     public bool isPlayingMusic;
     public AudioSource boomboxAudio;
+
+    /// <summary>Its speaker, with a blank placeholder track that plays until the music is stopped.</summary>
+    private void Awake()
+    {
+        boomboxAudio = gameObject.AddComponent<AudioSource>();
+        boomboxAudio.clip = AudioClip.Create("Boombox track", 44100, 1, 44100, false);
+        boomboxAudio.loop = true;
+    }
 
     public override void ItemActivate(bool used, bool buttonDown = true)
     {

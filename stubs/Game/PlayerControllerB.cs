@@ -40,16 +40,19 @@ namespace GameNetcodeStuff
         public DeadBodyInfo deadBody;
         private float timeSinceStartingEmote;
 
-        /// <summary>Dies with the given cause; a dead player cannot die again.</summary>
+        /// <summary>
+        /// Dies with the given cause; a dead player cannot die again. The client that owns the
+        /// player dies here and drops its items; every other client hears of it only through
+        /// KillPlayerClientRpc.
+        /// </summary>
         public void KillPlayer(Vector3 bodyVelocity, bool spawnBody = true, CauseOfDeath causeOfDeath = CauseOfDeath.Unknown, int deathAnimation = 0, Vector3 positionOffset = default)
         {
             if (isPlayerDead || !isPlayerControlled) return;
-            isPlayerDead = true;
-            isPlayerControlled = false;
-            health = 0;
-            this.causeOfDeath = causeOfDeath;
-            DropAllHeldItemsAndSync();
-            if (StartOfRound.Instance != null) StartOfRound.Instance.livingPlayers--;
+            if (IsOwner)
+            {
+                Die(causeOfDeath, spawnBody);
+                DropAllHeldItemsAndSync();
+            }
             int index = System.Array.IndexOf(StartOfRound.Instance?.allPlayerScripts ?? new PlayerControllerB[0], this);
             KillPlayerClientRpc(index, spawnBody, bodyVelocity, (int)causeOfDeath, deathAnimation, positionOffset);
         }
@@ -59,13 +62,22 @@ namespace GameNetcodeStuff
         {
             PlayerControllerB[] players = StartOfRound.Instance?.allPlayerScripts;
             if (players == null || playerId < 0 || playerId >= players.Length || players[playerId] == null) return;
-            PlayerControllerB player = players[playerId];
-            if (player.isPlayerDead) return;
-            player.isPlayerDead = true;
-            player.isPlayerControlled = false;
-            player.health = 0;
-            player.causeOfDeath = (CauseOfDeath)causeOfDeath;
-            StartOfRound.Instance.livingPlayers--;
+            if (!players[playerId].isPlayerDead) players[playerId].Die((CauseOfDeath)causeOfDeath, spawnBody);
+        }
+
+        /// <summary>Marks the player dead, one fewer living, and leaves a body where they stood when asked.</summary>
+        private void Die(CauseOfDeath cause, bool spawnBody)
+        {
+            isPlayerDead = true;
+            isPlayerControlled = false;
+            health = 0;
+            causeOfDeath = cause;
+            if (StartOfRound.Instance != null) StartOfRound.Instance.livingPlayers--;
+            if (!spawnBody) return;
+            var body = new GameObject(playerUsername + " (body)");
+            body.transform.position = transform.position;
+            deadBody = body.AddComponent<DeadBodyInfo>();
+            deadBody.grabBodyObject = body.AddComponent<RagdollGrabbableObject>();
         }
 
         /// <summary>Loses health, and dies at 0.</summary>

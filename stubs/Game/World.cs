@@ -78,8 +78,20 @@ public class StartOfRound : NetworkBehaviour
     public Collider shipBounds;
     public Transform elevatorTransform;
     public ManualCameraRenderer mapScreen;
+    private NetworkManager session;
 
-    private void Awake() => Instance = this;
+    /// <summary>The round follows the session: connectedPlayersAmount counts the clients besides the host.</summary>
+    private void Awake()
+    {
+        Instance = this;
+        session = NetworkManager.Singleton;
+        if (session == null) return;
+        session.OnClientConnectedCallback += CountConnectedPlayers;
+        session.OnClientDisconnectCallback += CountConnectedPlayers;
+        CountConnectedPlayers(session.LocalClientId);
+    }
+
+    private void CountConnectedPlayers(ulong clientId) => connectedPlayersAmount = Mathf.Max(0, session.ConnectedClientsIds.Count - 1);
 
     public void Start() { }
 
@@ -88,12 +100,21 @@ public class StartOfRound : NetworkBehaviour
         if (!inShipPhase) timeSinceRoundStarted += Time.deltaTime;
     }
 
+    /// <summary>Routes to the level: the terminal's credits become the new amount.</summary>
     public void ChangeLevelClientRpc(int levelID, int newGroupCreditsAmount)
     {
         currentLevel = levels.FirstOrDefault(l => l.levelID == levelID) ?? currentLevel;
+        SetGroupCredits(newGroupCreditsAmount);
     }
 
-    public void BuyShipUnlockableClientRpc(int newGroupCreditsAmount, int unlockableID = -1) { }
+    /// <summary>A ship unlockable is bought: the terminal's credits become the new amount.</summary>
+    public void BuyShipUnlockableClientRpc(int newGroupCreditsAmount, int unlockableID = -1) => SetGroupCredits(newGroupCreditsAmount);
+
+    private static void SetGroupCredits(int credits)
+    {
+        Terminal terminal = FindFirstObjectByType<Terminal>();
+        if (terminal != null) terminal.groupCredits = credits;
+    }
 
     /// <summary>Lands the ship and opens the doors: the day starts.</summary>
     public IEnumerator openingDoorsSequence()
@@ -112,7 +133,7 @@ public class StartOfRound : NetworkBehaviour
     public void ShipLeave()
     {
         shipIsLeaving = true;
-        timeWhenShipStartedLeaving = timeSinceRoundStarted;
+        timeWhenShipStartedLeaving = Time.realtimeSinceStartup;
     }
 
     /// <summary>The ship is back in orbit: the day is over.</summary>
@@ -143,6 +164,9 @@ public class StartOfRound : NetworkBehaviour
     public void OnDestroy()
     {
         if (Instance == this) Instance = null;
+        if (session == null) return;
+        session.OnClientConnectedCallback -= CountConnectedPlayers;
+        session.OnClientDisconnectCallback -= CountConnectedPlayers;
     }
 }
 
@@ -191,14 +215,17 @@ public class Terminal : NetworkBehaviour
     public int groupCredits = 60;
     public int numberOfItemsInDropship;
     public Item[] buyableItemsList = new Item[0];
+    /// <summary>How many of the item the player orders.</summary>
+    public int orderAmount = 1;
 
-    /// <summary>Buys the node's item when the credits cover it: credits go down, the dropship gets it.</summary>
+    /// <summary>Buys orderAmount of the node's item when the credits cover them all: credits go down, the dropship gets them.</summary>
     public void LoadNewNodeIfAffordable(TerminalNode node)
     {
         if (node == null || node.isConfirmationNode || node.buyItemIndex < 0) return;
-        if (node.itemCost > groupCredits) return;
-        groupCredits -= node.itemCost;
-        numberOfItemsInDropship++;
+        int cost = node.itemCost * orderAmount;
+        if (cost > groupCredits) return;
+        groupCredits -= cost;
+        numberOfItemsInDropship += orderAmount;
     }
 
     public void SyncGroupCreditsClientRpc(int newGroupCredits, int numItemsInShip)
@@ -297,18 +324,33 @@ public class ShipTeleporter : NetworkBehaviour
         StartCoroutine(beamUpPlayer());
     }
 
+    /// <summary>
+    /// Marks the player the map screen shows (shipTeleporterId 1) for the 3 s of the beam, where
+    /// they stand; then brings them onto the pad in the ship, or a dead player's body into the ship.
+    /// </summary>
     public IEnumerator beamUpPlayer()
     {
         PlayerControllerB target = StartOfRound.Instance?.mapScreen?.targetedPlayer;
-        yield return new WaitForSeconds(3f);
         if (target == null) yield break;
-        Vector3 destination = teleporterPosition != null ? teleporterPosition.position : Vector3.zero;
         target.shipTeleporterId = 1;
-        target.DropAllHeldItemsAndSync();
-        target.isInElevator = true;
-        target.isInHangarShipRoom = true;
-        target.isInsideFactory = false;
-        target.TeleportPlayer(destination);
+        yield return new WaitForSeconds(3f);
+        Vector3 destination = teleporterPosition != null ? teleporterPosition.position : Vector3.zero;
+        if (target.isPlayerDead)
+        {
+            if (target.deadBody != null)
+            {
+                target.deadBody.transform.SetParent(StartOfRound.Instance?.elevatorTransform);
+                target.deadBody.transform.position = destination;
+            }
+        }
+        else
+        {
+            target.DropAllHeldItemsAndSync();
+            target.isInElevator = true;
+            target.isInHangarShipRoom = true;
+            target.isInsideFactory = false;
+            target.TeleportPlayer(destination);
+        }
         target.shipTeleporterId = -1;
     }
 
@@ -474,6 +516,13 @@ public class ShipAlarmCord : NetworkBehaviour
     {
         localClientHoldingCord = true;
         hornBlaring = true;
+    }
+
+    /// <summary>The local player lets go of the cord: the horn stops.</summary>
+    public void StopHorn()
+    {
+        localClientHoldingCord = false;
+        hornBlaring = false;
     }
 }
 

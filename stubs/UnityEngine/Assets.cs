@@ -223,10 +223,25 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Vector3 ClosestPoint(Vector3 position) => transform.position;
+        public virtual Vector3 ClosestPoint(Vector3 position) => transform.position;
     }
 
-    public class BoxCollider : Collider { }
+    /// <summary>An axis-aligned box of the given size around its object's position plus center.</summary>
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        /// <summary>The point of the box nearest to the given point: the point itself when inside.</summary>
+        public override Vector3 ClosestPoint(Vector3 position)
+        {
+            Vector3 middle = transform.position + center;
+            return new Vector3(
+                Mathf.Clamp(position.x, middle.x - size.x / 2f, middle.x + size.x / 2f),
+                Mathf.Clamp(position.y, middle.y - size.y / 2f, middle.y + size.y / 2f),
+                Mathf.Clamp(position.z, middle.z - size.z / 2f, middle.z + size.z / 2f));
+        }
+    }
 
     public class Rigidbody : Component { }
 
