@@ -15,10 +15,13 @@ namespace LethalLegends.Tests
             return new TerminalNode { buyItemIndex = 0, itemCost = cost };
         }
 
-        private static void Buy(TerminalNode node)
+        /// <summary>The local player at the terminal orders the node's item, the given number of times.</summary>
+        private static void Buy(TerminalNode node, int amount = 1)
         {
             Local.inTerminalMenu = true;
+            Terminal.orderAmount = amount;
             Terminal.LoadNewNodeIfAffordable(node);
+            Terminal.orderAmount = 1;
             Local.inTerminalMenu = false;
         }
 
@@ -46,9 +49,7 @@ namespace LethalLegends.Tests
 
             Terminal.SyncGroupCreditsClientRpc(400, 2);
             long spent = Counter("scrap.total_credits_spent");
-            Terminal.orderAmount = 10;
-            Buy(Order("Shovel", 30));
-            Terminal.orderAmount = 1;
+            Buy(Order("Shovel", 30), 10);
             Assert.Equal((100, 12), (Terminal.groupCredits, Terminal.numberOfItemsInDropship));
             Assert.True(Unlocked("scrap_premier_achat"));
             Assert.True(Unlocked("scrap_yorrick"));
@@ -72,9 +73,7 @@ namespace LethalLegends.Tests
         {
             Terminal.SyncGroupCreditsClientRpc(250, 0);
             long spent = Counter("scrap.total_credits_spent");
-            Terminal.orderAmount = 10;
-            Buy(Order("Shovel", 30));
-            Terminal.orderAmount = 1;
+            Buy(Order("Shovel", 30), 10);
             Assert.Equal((250, 0), (Terminal.groupCredits, Terminal.numberOfItemsInDropship));
             Assert.Equal(spent, Counter("scrap.total_credits_spent"));
         }

@@ -104,17 +104,11 @@ public class StartOfRound : NetworkBehaviour
     public void ChangeLevelClientRpc(int levelID, int newGroupCreditsAmount)
     {
         currentLevel = levels.FirstOrDefault(l => l.levelID == levelID) ?? currentLevel;
-        SetGroupCredits(newGroupCreditsAmount);
+        Terminal.SetGroupCredits(newGroupCreditsAmount);
     }
 
     /// <summary>A ship unlockable is bought: the terminal's credits become the new amount.</summary>
-    public void BuyShipUnlockableClientRpc(int newGroupCreditsAmount, int unlockableID = -1) => SetGroupCredits(newGroupCreditsAmount);
-
-    private static void SetGroupCredits(int credits)
-    {
-        Terminal terminal = FindFirstObjectByType<Terminal>();
-        if (terminal != null) terminal.groupCredits = credits;
-    }
+    public void BuyShipUnlockableClientRpc(int newGroupCreditsAmount, int unlockableID = -1) => Terminal.SetGroupCredits(newGroupCreditsAmount);
 
     /// <summary>Lands the ship and opens the doors: the day starts.</summary>
     public IEnumerator openingDoorsSequence()
@@ -228,6 +222,13 @@ public class Terminal : NetworkBehaviour
         numberOfItemsInDropship += orderAmount;
     }
 
+    /// <summary>The group's credits, as a round's or the desk's RPC carries them, set on the scene's terminal.</summary>
+    internal static void SetGroupCredits(int credits)
+    {
+        Terminal terminal = FindFirstObjectByType<Terminal>();
+        if (terminal != null) terminal.groupCredits = credits;
+    }
+
     public void SyncGroupCreditsClientRpc(int newGroupCredits, int numItemsInShip)
     {
         groupCredits = newGroupCredits;
@@ -264,8 +265,7 @@ public class DepositItemsDesk : NetworkBehaviour
     /// <summary>What lies on the desk is sold: it leaves the desk and the credits are paid.</summary>
     public void SellAndDisplayItemProfits(int profit, int newGroupCredits)
     {
-        Terminal terminal = Object.FindFirstObjectByType<Terminal>();
-        if (terminal != null) terminal.groupCredits = newGroupCredits;
+        Terminal.SetGroupCredits(newGroupCredits);
         if (TimeOfDay.Instance != null) TimeOfDay.Instance.quotaFulfilled += profit;
         foreach (GrabbableObject item in deskObjectsContainer.GetComponentsInChildren<GrabbableObject>())
             Object.Destroy(item.gameObject);
