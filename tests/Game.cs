@@ -16,11 +16,6 @@ namespace LethalLegends.Tests
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "lethal-legends-tests-" + Guid.NewGuid().ToString("N"));
         private static readonly Lazy<GameHost> host = new(() =>
         {
-            // The plug-in reads its sounds from <plug-in folder>/Sounds at start.
-            string sounds = Path.Combine(PluginFolder, "Sounds");
-            Directory.CreateDirectory(sounds);
-            foreach (string rarity in new[] { "easy", "medium", "hard", "impossible", "ultimate" })
-                File.WriteAllBytes(Path.Combine(sounds, rarity + ".wav"), Media.Wav());
             GameHost started = GameHost.Start(Folder);
             started.RunFrame();
             return started;

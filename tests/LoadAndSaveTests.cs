@@ -22,6 +22,8 @@ namespace LethalLegends.Tests
                 .Count(t => t.IsDefined(typeof(HarmonyPatch), false));
             Assert.Contains($"[Harmony] Patch loading completed: {patchClasses} loaded, 0 failed.", string.Join("\n", ManualLogSource.Lines));
             Assert.DoesNotContain(ManualLogSource.Lines, l => l.Contains("[Harmony] FAILED"));
+            Assert.Contains(ManualLogSource.Lines, l => l.EndsWith("] 5 achievement sounds loaded."));
+            Assert.DoesNotContain(ManualLogSource.Lines, l => l.Contains("Sounds directory not found"));
 
             string file = File.ReadAllText(host.ConfigFile);
             foreach (string entry in new[] { "[General]", "Language = ", "[Achievements]", "Unlocked = ", "[Titles]", "SelectedTitle = ", "[Audio]", "AchievementVolume = 0.5" })

@@ -28,6 +28,8 @@ namespace LethalLegends.Tests
                 Assert.True(Game.OnScreen(text), text);
             AudioPlay play = Assert.Single(AudioSource.Played.Skip(plays));
             Assert.Equal("Medium", play.Clip.name);
+            // Loaded from the shipped Sounds/medium.wav: a 44-byte header, then 16-bit mono frames.
+            Assert.Equal((new FileInfo(Path.Combine(Game.PluginFolder, "Sounds", "medium.wav")).Length - 44) / 2, play.Clip.samples);
             Assert.Equal(0.5f, play.Volume);
 
             Game.Seconds(3f);
