@@ -13,7 +13,7 @@ namespace LethalLegends.Example
     /// <summary>
     /// The loader's and the engine's part: points the config folder, creates the plug-in on a game
     /// object as the loader does, sets up a hosted game with one local player, and runs frames
-    /// (Update, coroutines, LateUpdate, then OnGUI once per event).
+    /// (Update, coroutines, LateUpdate, then OnGUI once per event, each event after a layout event).
     /// </summary>
     public sealed class GameHost
     {
@@ -108,7 +108,7 @@ namespace LethalLegends.Example
             Cursor.visible = false;
         }
 
-        /// <summary>One frame: time advances, Start then Update, coroutines, LateUpdate, then OnGUI per event.</summary>
+        /// <summary>One frame: time advances, Start then Update, coroutines, LateUpdate, then OnGUI per event, each event after a layout event.</summary>
         public void RunFrame()
         {
             Time.Advance(FrameTime);
@@ -120,12 +120,13 @@ namespace LethalLegends.Example
             MonoBehaviour.RunCoroutines();
             foreach (MonoBehaviour behaviour in Active()) behaviour.Invoke("LateUpdate");
 
-            SendGuiEvent(new Event { type = EventType.Layout });
             if (queuedClick.HasValue)
             {
+                SendGuiEvent(new Event { type = EventType.Layout });
                 SendGuiEvent(new Event { type = EventType.MouseDown, mousePosition = queuedClick.Value });
                 queuedClick = null;
             }
+            SendGuiEvent(new Event { type = EventType.Layout });
             SendGuiEvent(new Event { type = EventType.Repaint });
         }
 

@@ -36,30 +36,38 @@ namespace LethalLegends.Patches
         private static class EnemyHitPatch
         {
             /// <summary>
-            /// Only types in the assembly that declares EnemyAI are scanned.
+            /// Types in every assembly loaded when the patches are applied are scanned, so modded
+            /// mobs loaded before this plug-in are included.
             /// </summary>
             private static IEnumerable<MethodBase> TargetMethods()
             {
-                foreach (Type t in typeof(EnemyAI).Assembly.GetTypes())
+                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
                 {
-                    // IsSubclassOf is false for EnemyAI itself, so the base HitEnemy is never
-                    // returned here; EnemyBaseStealthHitPatch covers it instead.
-                    if (!t.IsSubclassOf(typeof(EnemyAI))) continue;
+                    Type[] types;
+                    // An assembly whose references are missing still gives the types that did load.
+                    try { types = assembly.GetTypes(); }
+                    catch (ReflectionTypeLoadException e) { types = e.Types; }
+                    foreach (Type t in types)
+                    {
+                        // IsSubclassOf is false for EnemyAI itself, so the base HitEnemy is never
+                        // returned here; EnemyBaseStealthHitPatch covers it instead.
+                        if (t == null || !t.IsSubclassOf(typeof(EnemyAI))) continue;
 
-                    // DeclaredOnly with the exact (int, PlayerControllerB, bool, int) signature
-                    // returns only an override declared on this type. Types that inherit HitEnemy
-                    // unchanged yield null, so no method is yielded twice.
-                    MethodInfo m = t.GetMethod(
-                        "HitEnemy",
-                        BindingFlags.Public | BindingFlags.NonPublic |
-                        BindingFlags.Instance | BindingFlags.DeclaredOnly,
-                        null,
-                        new[] { typeof(int), typeof(PlayerControllerB), typeof(bool), typeof(int) },
-                        null);
+                        // DeclaredOnly with the exact (int, PlayerControllerB, bool, int) signature
+                        // returns only an override declared on this type. Types that inherit HitEnemy
+                        // unchanged yield null, so no method is yielded twice.
+                        MethodInfo m = t.GetMethod(
+                            "HitEnemy",
+                            BindingFlags.Public | BindingFlags.NonPublic |
+                            BindingFlags.Instance | BindingFlags.DeclaredOnly,
+                            null,
+                            new[] { typeof(int), typeof(PlayerControllerB), typeof(bool), typeof(int) },
+                            null);
 
-                    // An abstract method has no body for Harmony to patch.
-                    if (m != null && !m.IsAbstract)
-                        yield return m;
+                        // An abstract method has no body for Harmony to patch.
+                        if (m != null && !m.IsAbstract)
+                            yield return m;
+                    }
                 }
             }
 

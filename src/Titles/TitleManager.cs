@@ -79,10 +79,12 @@ public static class TitleManager
 
     public static List<string> GetUnlockedTitles()
     {
-        // Several achievements may share a title. Distinct lists it once.
+        // Several achievements may share a title. Distinct lists it once; an achievement with no title
+        // adds nothing.
         return AchievementManager.GetAll()
             .Where(achievement => AchievementManager.IsUnlocked(achievement.Id))
             .Select(achievement => achievement.Title)
+            .Where(title => !string.IsNullOrEmpty(title))
             .Distinct()
             .ToList();
     }

@@ -21,6 +21,10 @@ public static class AchievementMenu
 
     private static Vector2 scrollPosition = Vector2.zero;
     private static int selectedTab = 0;
+    // The tab drawn, taken from selectedTab on each layout event: a tab clicked during a mouse
+    // event is drawn from the next layout pass on, so the titles list's GUILayout calls always
+    // follow a layout pass that made them.
+    private static int drawnTab = 0;
     private static int selectedFilter = 0;
     private static int selectedCategory = 0;
 
@@ -169,7 +173,8 @@ public static class AchievementMenu
             float contentX = margin + sidebarWidth + 20f;
             float contentWidth = Mathf.Max(350f, viewWidth - contentX - margin);
 
-            if (selectedTab == 0)
+            if (Event.current.type == EventType.Layout) drawnTab = selectedTab;
+            if (drawnTab == 0)
             {
                 DrawSidebar(new Rect(margin, listTop, sidebarWidth, listHeight));
                 DrawAchievements(new Rect(contentX, listTop, contentWidth, listHeight));

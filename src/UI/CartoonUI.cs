@@ -7,6 +7,10 @@ public static class CartoonUI
 {
     private static readonly Dictionary<(int width, int height, int radius), Texture2D> cache = new();
 
+    // Sizes follow the screen and the progress bars, so the cache is emptied, its textures
+    // destroyed, once it holds this many.
+    private const int MaxCachedTextures = 256;
+
     /// <summary>
     /// Builds a new texture on every call with no caching. The corners are anti-aliased through
     /// alpha.
@@ -113,6 +117,12 @@ public static class CartoonUI
         // The null check also catches textures Unity has destroyed while still in the dictionary.
         if (!cache.TryGetValue(key, out var texture) || texture == null)
         {
+            if (cache.Count >= MaxCachedTextures)
+            {
+                foreach (var cached in cache.Values) Object.Destroy(cached);
+                cache.Clear();
+            }
+
             texture = CreateRoundedTexture(
                 width,
                 height,

@@ -255,7 +255,7 @@ public static class ScrapEconomyAchievements
             AchievementRarity.Medium);
         yield return Create(
             "scrap_black_friday",
-            "Blck Friday",
+            "Black Friday",
             "Dépenser 2 000 crédits en une seule commande.",
             AchievementRarity.Hard);
 
