@@ -34,7 +34,7 @@ namespace LethalLegends
         };
 
         internal static ManualLogSource Log;
-        private LethalLegends.Input.LethalLegendsKeybinds keybinds;
+        private LethalLegendsKeybinds keybinds;
         private readonly List<InputAction> disabledGameplayActions = new List<InputAction>();
         private readonly Dictionary<ulong, PlayerTitleDisplay> playerTitleDisplays = new Dictionary<ulong, PlayerTitleDisplay>();
         /// <summary>
@@ -54,7 +54,7 @@ namespace LethalLegends
         {
             Log = Logger;
             // Keeps the plugin object hidden and out of scene saving and unused-asset unloading.
-            base.gameObject.hideFlags |= HideFlags.HideAndDontSave;
+            gameObject.hideFlags |= HideFlags.HideAndDontSave;
             Log.LogInfo("Lethal Legends v1.0.0 chargé !");
 
             // Initialize Config
@@ -70,13 +70,13 @@ namespace LethalLegends
             string pluginDirectory = Path.GetDirectoryName(Info.Location);
 
             // Idempotent, so the menu refreshes its icons if it is set up again without a full reload.
-            UI.AchievementIcons.Initialize(pluginDirectory);
+            AchievementIcons.Initialize(pluginDirectory);
             AchievementSounds.Initialize(Config, pluginDirectory);
 
             // Appliquer les patchs
             SafePatchLoader.ApplyAll(new Harmony("com.lethallegends.mod"));
 
-            var keybinds = this.keybinds = new LethalLegendsKeybinds();
+            keybinds = new LethalLegendsKeybinds();
             keybinds.ToggleAchievementsMenu.performed += OnToggleAchievementsMenu;
             // The menu's own close control goes through the same path that restores input and
             // cursor.

@@ -352,7 +352,7 @@ public static class AchievementMenu
         // Clamps the stored counter to [0, target] so the bar never overfills and never goes
         // negative.
         long current = Math.Max(0, Math.Min(target, AchievementProgressManager.GetCounter(achievement.ProgressKey)));
-        float fraction = (float)((double)current / (double)target);
+        float fraction = (float)((double)current / target);
         string label = $"{current} / {target}";
         float labelWidth = cardStatusStyle.CalcSize(new GUIContent(label)).x + 8f;
         // The bar gives up width to the "current / target" label on its right. It drops to zero

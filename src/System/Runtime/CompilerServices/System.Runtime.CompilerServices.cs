@@ -7,9 +7,9 @@ using System;
 /// argument unchanged.
 /// </summary>
 [AttributeUsage(AttributeTargets.Module, AllowMultiple = false, Inherited = false)]
-internal sealed class RefSafetyRulesAttribute(int a) : Attribute
+internal sealed class RefSafetyRulesAttribute(int version) : Attribute
 {
-    public int Version { get; } = a;
+    public int Version { get; } = version;
 }
 
 [AttributeUsage(
@@ -27,16 +27,16 @@ internal sealed class NullableAttribute : Attribute
 {
     public readonly byte[] NullableFlags;
 
-    public NullableAttribute(byte a)
+    public NullableAttribute(byte flag)
     {
         // The single-byte form is stored as a one-element array, so NullableFlags is always an
         // array.
-        NullableFlags = [a];
+        NullableFlags = [flag];
     }
 
-    public NullableAttribute(byte[] a)
+    public NullableAttribute(byte[] flags)
     {
-        NullableFlags = a;
+        NullableFlags = flags;
     }
 }
 
@@ -56,8 +56,8 @@ internal sealed class NullableContextAttribute : Attribute
     /// </summary>
     public readonly byte Flag;
 
-    public NullableContextAttribute(byte a)
+    public NullableContextAttribute(byte flag)
     {
-        Flag = a;
+        Flag = flag;
     }
 }
