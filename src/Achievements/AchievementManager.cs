@@ -55,15 +55,15 @@ namespace LethalLegends.Achievements
             // Count counters are rebuilt from their saved collections on each start, so the two
             // always agree. For example, three moons stored gives a count of 3.
             AchievementProgressManager.SetCounter(
-                "exploration.unique_moons_count",
+                ProgressKeys.UniqueMoonsVisitedCount,
                 AchievementProgressManager.GetCollectionCount(
-                    "exploration.unique_moons"
+                    ProgressKeys.UniqueMoonsVisited
                 )
             );
             AchievementProgressManager.SetCounter(
-                "exploration.paid_moons_survived_count",
+                ProgressKeys.PaidMoonsSurvivedCount,
                 AchievementProgressManager.GetCollectionCount(
-                    "exploration.paid_moons_survived"
+                    ProgressKeys.PaidMoonsSurvived
                 )
             );
 

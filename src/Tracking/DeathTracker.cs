@@ -6,7 +6,7 @@ public static class DeathTracker
 {
     public static void RecordDeath(string deathType, bool isSpecific = true)
     {
-        AchievementProgressManager.Increment("deaths.total");
+        AchievementProgressManager.Increment(ProgressKeys.TotalDeaths);
         AchievementProgressManager.Increment(ProgressKeys.DeathsByType(deathType));
 
         // Only specific causes build a streak. An unknown cause resets both the counter and the
@@ -19,20 +19,20 @@ public static class DeathTracker
     {
         // The streak counts consecutive deaths of the same type. A different type restarts it at
         // 1.
-        if (AchievementProgressManager.GetValue("deaths.last_type") != deathType)
+        if (AchievementProgressManager.GetValue(ProgressKeys.LastDeathType) != deathType)
         {
-            AchievementProgressManager.SetValue("deaths.last_type", deathType);
-            AchievementProgressManager.SetCounter("deaths.streak", 1);
+            AchievementProgressManager.SetValue(ProgressKeys.LastDeathType, deathType);
+            AchievementProgressManager.SetCounter(ProgressKeys.DeathStreak, 1);
             return 1;
         }
 
-        return AchievementProgressManager.Increment("deaths.streak");
+        return AchievementProgressManager.Increment(ProgressKeys.DeathStreak);
     }
 
     private static long ResetDeathStreak()
     {
-        AchievementProgressManager.ResetCounter("deaths.streak");
-        AchievementProgressManager.SetValue("deaths.last_type", "");
+        AchievementProgressManager.ResetCounter(ProgressKeys.DeathStreak);
+        AchievementProgressManager.SetValue(ProgressKeys.LastDeathType, "");
         return 0;
     }
 

@@ -99,7 +99,7 @@ namespace LethalLegends.Tracking
             if (!sessionInitialized || ScrapMoonsWithoutDeath.Count == 0) return;
             ScrapMoonsWithoutDeath.Clear();
             isDirty = true;
-            AchievementProgressManager.ResetCounter("exploration.scrap_moons_without_death");
+            AchievementProgressManager.ResetCounter(ProgressKeys.ScrapMoonsWithoutDeath);
         }
 
         public static void RecordCompletedQuota()
@@ -115,9 +115,9 @@ namespace LethalLegends.Tracking
 
         private static void UpdateProgress()
         {
-            AchievementProgressManager.SetCounter("exploration.scrap_moons_without_death", ScrapMoonsWithoutDeath.Count);
-            AchievementProgressManager.SetCounter("exploration.run_scrap_moons_count", RunScrapMoons.Count);
-            AchievementProgressManager.SetCounter("exploration.run_completed_quotas", completedQuotas);
+            AchievementProgressManager.SetCounter(ProgressKeys.ScrapMoonsWithoutDeath, ScrapMoonsWithoutDeath.Count);
+            AchievementProgressManager.SetCounter(ProgressKeys.RunScrapMoonsCount, RunScrapMoons.Count);
+            AchievementProgressManager.SetCounter(ProgressKeys.RunCompletedQuotas, completedQuotas);
         }
 
         private static void CheckAchievements()

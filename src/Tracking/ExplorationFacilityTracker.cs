@@ -25,7 +25,7 @@ namespace LethalLegends.Tracking
             ExplorationEquipmentTracker.RecordFacilityEntry();
             entryEntranceId = entranceId;
             tookDamageInside = false;
-            var entries = AchievementProgressManager.Increment("exploration.total_facility_entries");
+            var entries = AchievementProgressManager.Increment(ProgressKeys.TotalFacilityEntries);
             if (entries >= 1) AchievementManager.Unlock("exploration_visiteur");
             if (entries >= 50) AchievementManager.Unlock("exploration_explorateur_aguerri");
             if (entries >= 500) AchievementManager.Unlock("exploration_company_enjoyer");
@@ -54,7 +54,7 @@ namespace LethalLegends.Tracking
 
         private static void RecordFireExitUse()
         {
-            var uses = AchievementProgressManager.Increment("exploration.total_fire_exit_uses");
+            var uses = AchievementProgressManager.Increment(ProgressKeys.TotalFireExitUses);
             if (uses >= 1) AchievementManager.Unlock("exploration_prudent");
             if (uses >= 25) AchievementManager.Unlock("exploration_pompier");
             if (uses >= 100) AchievementManager.Unlock("exploration_magicien");

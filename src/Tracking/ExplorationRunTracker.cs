@@ -42,10 +42,10 @@ namespace LethalLegends.Tracking
 
         private static void UpdateProgress()
         {
-            AchievementProgressManager.SetCounter("exploration.run_unique_moons_count", RunMoons.Count);
-            AchievementProgressManager.SetCounter("exploration.run_free_moons_count", RunFreeMoons.Count);
-            AchievementProgressManager.SetCounter("exploration.moons_without_death_count", MoonsWithoutDeath.Count);
-            AchievementProgressManager.SetCounter("exploration.eclipsed_days_without_death", eclipsedDaysWithoutDeath);
+            AchievementProgressManager.SetCounter(ProgressKeys.RunUniqueMoonsCount, RunMoons.Count);
+            AchievementProgressManager.SetCounter(ProgressKeys.RunFreeMoonsCount, RunFreeMoons.Count);
+            AchievementProgressManager.SetCounter(ProgressKeys.MoonsWithoutDeathCount, MoonsWithoutDeath.Count);
+            AchievementProgressManager.SetCounter(ProgressKeys.EclipsedDaysWithoutDeath, eclipsedDaysWithoutDeath);
         }
 
         private static void CheckAchievements()
@@ -69,8 +69,8 @@ namespace LethalLegends.Tracking
             MoonsWithoutDeath.Clear();
             eclipsedDaysWithoutDeath = 0L;
             isDirty = true;
-            AchievementProgressManager.ResetCounter("exploration.moons_without_death_count");
-            AchievementProgressManager.ResetCounter("exploration.eclipsed_days_without_death");
+            AchievementProgressManager.ResetCounter(ProgressKeys.MoonsWithoutDeathCount);
+            AchievementProgressManager.ResetCounter(ProgressKeys.EclipsedDaysWithoutDeath);
         }
 
         public static void ResetRun()
@@ -190,7 +190,7 @@ namespace LethalLegends.Tracking
             eclipsedDaysWithoutDeath++;
             isDirty = true;
             // Only this counter is refreshed; the moon counters are unchanged.
-            AchievementProgressManager.SetCounter("exploration.eclipsed_days_without_death", eclipsedDaysWithoutDeath);
+            AchievementProgressManager.SetCounter(ProgressKeys.EclipsedDaysWithoutDeath, eclipsedDaysWithoutDeath);
         }
     }
 }

@@ -37,7 +37,7 @@ public static class ExplorationTracker
         if (string.IsNullOrEmpty(moonName))
             return;
 
-        long total = AchievementProgressManager.Increment("exploration.total_landings", 1);
+        long total = AchievementProgressManager.Increment(ProgressKeys.TotalLandings, 1);
         CheckLandingAchievements(total);
         ExplorationRunTracker.RecordLanding(moonName);
 
@@ -62,15 +62,15 @@ public static class ExplorationTracker
         // Loaded from saved progress once, on first use; later changes to the saved collection are
         // not re-read.
         visitedMoons ??= new HashSet<string>(
-            AchievementProgressManager.GetCollection("exploration.unique_moons"),
+            AchievementProgressManager.GetCollection(ProgressKeys.UniqueMoonsVisited),
             StringComparer.OrdinalIgnoreCase);
 
         // Saved list and count are rewritten only for a new moon, but the globe-trotter check runs
         // on every mapped landing.
         if (visitedMoons.Add(moonName))
         {
-            AchievementProgressManager.SetValue("exploration.unique_moons", string.Join(",", visitedMoons));
-            AchievementProgressManager.SetCounter("exploration.unique_moons_count", visitedMoons.Count);
+            AchievementProgressManager.SetValue(ProgressKeys.UniqueMoonsVisited, string.Join(",", visitedMoons));
+            AchievementProgressManager.SetCounter(ProgressKeys.UniqueMoonsVisitedCount, visitedMoons.Count);
         }
 
         if (MoonCatalog.ContainsAll(visitedMoons))

@@ -111,7 +111,7 @@ public static class ExplorationWeatherTracker
 
     private static void RecordEclipseSurvived()
     {
-        long eclipsedDays = AchievementProgressManager.Increment("exploration.eclipsed_days_survived", 1);
+        long eclipsedDays = AchievementProgressManager.Increment(ProgressKeys.EclipsedDaysSurvived, 1);
         if (eclipsedDays >= 3)
             AchievementManager.Unlock("exploration_shadow_walker");
 
@@ -121,15 +121,15 @@ public static class ExplorationWeatherTracker
     private static void RecordPaidMoonSurvived(string moon)
     {
         survivedPaidMoons ??= new HashSet<string>(
-            AchievementProgressManager.GetCollection("exploration.paid_moons_survived"),
+            AchievementProgressManager.GetCollection(ProgressKeys.PaidMoonsSurvived),
             StringComparer.OrdinalIgnoreCase);
 
         // A moon already survived changes nothing, so the save is not rewritten.
         if (!survivedPaidMoons.Add(moon))
             return;
 
-        AchievementProgressManager.SetValue("exploration.paid_moons_survived", string.Join(",", survivedPaidMoons));
-        AchievementProgressManager.SetCounter("exploration.paid_moons_survived_count", survivedPaidMoons.Count);
+        AchievementProgressManager.SetValue(ProgressKeys.PaidMoonsSurvived, string.Join(",", survivedPaidMoons));
+        AchievementProgressManager.SetCounter(ProgressKeys.PaidMoonsSurvivedCount, survivedPaidMoons.Count);
 
         if (MoonCatalog.ContainsAllPaid(survivedPaidMoons))
             AchievementManager.Unlock("exploration_touriste_de_luxe");

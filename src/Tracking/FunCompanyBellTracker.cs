@@ -34,7 +34,7 @@ internal static class FunCompanyBellTracker
 
     private static void RecordTotalRing()
     {
-        long total = AchievementProgressManager.Increment("fun.total_company_bell_rings", 1);
+        long total = AchievementProgressManager.Increment(ProgressKeys.TotalCompanyBellRings, 1);
         if (total >= 1)
             AchievementManager.Unlock("fun_serveur");
         if (total >= 10)

@@ -193,7 +193,7 @@ internal static class FunInverseSurvivalTracker
 
     private static void UpdateProgress()
     {
-        AchievementProgressManager.SetCounter("fun.inverse_teleport_survival_streak", streak);
+        AchievementProgressManager.SetCounter(ProgressKeys.InverseTeleportSurvivalStreak, streak);
     }
 
     private static void CheckStreak()

@@ -50,9 +50,9 @@ public static class KillTracker
     /// </summary>
     public static void RecordKill(string enemyId, string weaponId)
     {
-        AchievementProgressManager.Increment("kills.total", 1L);
+        AchievementProgressManager.Increment(ProgressKeys.TotalKills, 1L);
         AchievementProgressManager.Increment(ProgressKeys.KillsByEnemy(enemyId), 1L);
-        AchievementProgressManager.AddToCollection("kills.unique_enemies", enemyId);
+        AchievementProgressManager.AddToCollection(ProgressKeys.UniqueEnemiesKilled, enemyId);
         // A null or blank weapon still counts toward the total and enemy counts; it only skips the
         // per-weapon counter and weapon achievements.
         if (!string.IsNullOrWhiteSpace(weaponId))
@@ -60,9 +60,9 @@ public static class KillTracker
             AchievementProgressManager.Increment(ProgressKeys.KillsByWeapon(weaponId), 1L);
         }
 
-        AchievementProgressManager.GetCounter("kills.total");
+        AchievementProgressManager.GetCounter(ProgressKeys.TotalKills);
         long enemyKills = AchievementProgressManager.GetCounter(ProgressKeys.KillsByEnemy(enemyId));
-        AchievementProgressManager.GetCollectionCount("kills.unique_enemies");
+        AchievementProgressManager.GetCollectionCount(ProgressKeys.UniqueEnemiesKilled);
         CheckEnemyAchievements(enemyId, enemyKills);
         CheckWeaponAchievements(enemyId, weaponId);
         CheckContextualAchievements();

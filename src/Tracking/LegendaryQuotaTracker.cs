@@ -156,7 +156,7 @@ internal static class LegendaryQuotaTracker
     {
         if (!AchievementManager.IsUnlocked(AchievementId))
         {
-            AchievementProgressManager.SetCounter("legendary.perfect_run_streak", streak);
+            AchievementProgressManager.SetCounter(ProgressKeys.LegendaryPerfectRunStreak, streak);
         }
     }
 

@@ -107,9 +107,9 @@ internal static class LegendaryStreakTracker
     private static void UpdateProgress()
     {
         if (!AchievementManager.IsUnlocked(ChosenOneId))
-            AchievementProgressManager.SetCounter("legendary.chosen_one_streak", chosenOneStreak);
+            AchievementProgressManager.SetCounter(ProgressKeys.LegendaryChosenOneStreak, chosenOneStreak);
         if (!AchievementManager.IsUnlocked(ImmortalId))
-            AchievementProgressManager.SetCounter("legendary.immortal_streak", immortalStreak);
+            AchievementProgressManager.SetCounter(ProgressKeys.LegendaryImmortalStreak, immortalStreak);
     }
 
     private static void SaveRun()

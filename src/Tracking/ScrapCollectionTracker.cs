@@ -58,7 +58,7 @@ internal static class ScrapCollectionTracker
     private static void InitializeLifetime()
     {
         if (lifetimeInitialized) return;
-        LoadCollection(AchievementProgressManager.GetValue("scrap.lifetime_collection"),
+        LoadCollection(AchievementProgressManager.GetValue(ProgressKeys.LifetimeScrapCollection),
             LifetimeCollection);
         lifetimeInitialized = true;
     }
@@ -83,7 +83,7 @@ internal static class ScrapCollectionTracker
 
         // The whole lifetime string is rewritten on each new type, for example "Bell,Mug".
         if (addedLifetime)
-            AchievementProgressManager.SetValue("scrap.lifetime_collection",
+            AchievementProgressManager.SetValue(ProgressKeys.LifetimeScrapCollection,
                 string.Join(",", LifetimeCollection));
         // Run changes are only flagged here. They are written at CommitDay or ResetRun, not on
         // each pickup.
@@ -95,8 +95,8 @@ internal static class ScrapCollectionTracker
 
     private static void UpdateProgress()
     {
-        AchievementProgressManager.SetCounter("scrap.lifetime_types_count", LifetimeCollection.Count);
-        AchievementProgressManager.SetCounter("scrap.run_types_count", RunCollection.Count);
+        AchievementProgressManager.SetCounter(ProgressKeys.LifetimeScrapTypesCount, LifetimeCollection.Count);
+        AchievementProgressManager.SetCounter(ProgressKeys.RunScrapTypesCount, RunCollection.Count);
     }
 
     private static void CheckAchievements()
@@ -155,7 +155,7 @@ internal static class ScrapCollectionTracker
     {
         ClearSession();
         // The lifetime counter keeps its value. Only the run count is zeroed.
-        AchievementProgressManager.ResetCounter("scrap.run_types_count");
+        AchievementProgressManager.ResetCounter(ProgressKeys.RunScrapTypesCount);
     }
 
     private static void ClearSession()

@@ -20,7 +20,7 @@ internal static class ScrapDeliveryTracker
     {
         tookDamageDuringDay = true;
         // The no-death value total restarts at the moment of death, not at the end of the day.
-        AchievementProgressManager.ResetCounter("scrap.value_without_death");
+        AchievementProgressManager.ResetCounter(ProgressKeys.ScrapValueWithoutDeath);
     }
 
     public static void RecordDelivery(int health)
@@ -49,7 +49,7 @@ internal static class ScrapDeliveryTracker
 
     private static void RecordTotalValue(long value)
     {
-        long total = AchievementProgressManager.Increment("scrap.total_value", value);
+        long total = AchievementProgressManager.Increment(ProgressKeys.TotalScrapValue, value);
         if (total >= 1000) AchievementManager.Unlock("scrap_salarie");
         if (total >= 10_000) AchievementManager.Unlock("scrap_patron");
         if (total >= 100_000) AchievementManager.Unlock("scrap_midas");
@@ -57,7 +57,7 @@ internal static class ScrapDeliveryTracker
 
     private static void RecordDailyValue(long value)
     {
-        AchievementProgressManager.UpdateRecord("scrap.best_round_value", value);
+        AchievementProgressManager.UpdateRecord(ProgressKeys.BestRoundScrapValue, value);
         if (value >= 200) AchievementManager.Unlock("scrap_businessman");
         if (value >= 500) AchievementManager.Unlock("scrap_la_casa_de_papel");
         if (value >= 1000) AchievementManager.Unlock("scrap_oceans_eleven");
@@ -67,7 +67,7 @@ internal static class ScrapDeliveryTracker
     private static void RecordSurvivalValue(long value)
     {
         // The total builds across survived days until a death resets it. It unlocks at 10,000.
-        long total = AchievementProgressManager.Increment("scrap.value_without_death", value);
+        long total = AchievementProgressManager.Increment(ProgressKeys.ScrapValueWithoutDeath, value);
         if (total >= 10_000) AchievementManager.Unlock("scrap_the_immortal");
     }
 }

@@ -41,7 +41,7 @@ internal static class ScrapPickupTracker
 
     private static void RecordTotalPickup()
     {
-        long total = AchievementProgressManager.Increment("scrap.total_picked_up", 1);
+        long total = AchievementProgressManager.Increment(ProgressKeys.TotalScrapPickedUp, 1);
         if (total >= 1) AchievementManager.Unlock("scrap_debutant");
         if (total >= 100) AchievementManager.Unlock("scrap_goblin");
         if (total >= 1000) AchievementManager.Unlock("scrap_the_collector");
@@ -51,7 +51,7 @@ internal static class ScrapPickupTracker
     {
         // The daily count is the number of distinct objects picked up today.
         int currentDayPickups = PickedUpScrap.Count;
-        AchievementProgressManager.UpdateRecord("scrap.best_daily_pickup", currentDayPickups);
+        AchievementProgressManager.UpdateRecord(ProgressKeys.BestDailyScrapPickup, currentDayPickups);
         if (currentDayPickups >= 10) AchievementManager.Unlock("scrap_ramasseur");
         if (currentDayPickups >= 20) AchievementManager.Unlock("scrap_pac_man");
         if (currentDayPickups >= 30) AchievementManager.Unlock("scrap_aspirateur_dyson");

@@ -26,7 +26,7 @@ internal static class ScrapPurchaseTracker
     {
         // Spending of zero or less is skipped before it reaches the running total.
         if (creditsSpent <= 0) return;
-        long total = AchievementProgressManager.Increment("scrap.total_credits_spent", creditsSpent);
+        long total = AchievementProgressManager.Increment(ProgressKeys.TotalCreditsSpent, creditsSpent);
         if (total >= 100) AchievementManager.Unlock("scrap_client");
         if (total >= 1000) AchievementManager.Unlock("scrap_acheteur_compulsif");
         if (total >= 50000) AchievementManager.Unlock("scrap_loup_de_wall_street");

@@ -58,7 +58,7 @@ internal static class ScrapQuotaTracker
         // The legendary tracker receives the completion before the counters below.
         LegendaryQuotaTracker.RecordCompletedQuota();
         long completedQuotas = AchievementProgressManager.Increment(
-            "scrap.total_completed_quotas", 1);
+            ProgressKeys.TotalCompletedQuotas, 1);
         if (completedQuotas >= 1) AchievementManager.Unlock("scrap_stagiaire");
         if (completedQuotas >= 5) AchievementManager.Unlock("scrap_cdi");
         if (completedQuotas >= 20) AchievementManager.Unlock("scrap_ceo");
@@ -93,7 +93,7 @@ internal static class ScrapQuotaTracker
 
     private static void UpdateProgress()
     {
-        AchievementProgressManager.SetCounter("scrap.quotas_without_death", streak);
+        AchievementProgressManager.SetCounter(ProgressKeys.QuotasWithoutDeath, streak);
     }
 
     private static void CheckStreakAchievements()

@@ -54,7 +54,7 @@ internal static class ScrapSaleTracker
             return;
         }
 
-        long newTotal = AchievementProgressManager.Increment("scrap.total_sold", soldCount);
+        long newTotal = AchievementProgressManager.Increment(ProgressKeys.TotalScrapSold, soldCount);
 
         // Check total sold thresholds
         if (newTotal >= 1) AchievementManager.Unlock("scrap_smicard");

@@ -18,13 +18,13 @@ public static class FunSecretsAchievements
         // The three normal-teleport tiers share one progress key and differ only in target (1, 10,
         // 100). Renaming the key means changing every tier, or the tiers end up reading different
         // counters. Classic is passed explicitly because Create defaults to Secret.
-        yield return Create("fun_ou_suis_je", "Où suis-je ?", "Être téléporté 1 fois avec un téléporteur classique.", AchievementRarity.Easy, "fun.total_normal_teleports", 1, AchievementVisibility.Classic);
-        yield return Create("fun_son_goku", "Son Goku", "Être téléporté 10 fois avec un téléporteur classique.", AchievementRarity.Medium, "fun.total_normal_teleports", 10, AchievementVisibility.Classic);
-        yield return Create("fun_ultra_instinct", "Ultra Instinct", "Être téléporté 100 fois avec un téléporteur classique.", AchievementRarity.Hard, "fun.total_normal_teleports", 100, AchievementVisibility.Classic);
+        yield return Create("fun_ou_suis_je", "Où suis-je ?", "Être téléporté 1 fois avec un téléporteur classique.", AchievementRarity.Easy, ProgressKeys.TotalNormalTeleports, 1, AchievementVisibility.Classic);
+        yield return Create("fun_son_goku", "Son Goku", "Être téléporté 10 fois avec un téléporteur classique.", AchievementRarity.Medium, ProgressKeys.TotalNormalTeleports, 10, AchievementVisibility.Classic);
+        yield return Create("fun_ultra_instinct", "Ultra Instinct", "Être téléporté 100 fois avec un téléporteur classique.", AchievementRarity.Hard, ProgressKeys.TotalNormalTeleports, 100, AchievementVisibility.Classic);
         // Same tier pattern for inverse teleports, with targets 1, 10 and 50.
-        yield return Create("fun_terres_inconnues", "Terres inconnues", "Être téléporté 1 fois avec un téléporteur inversé.", AchievementRarity.Easy, "fun.total_inverse_teleports", 1, AchievementVisibility.Classic);
-        yield return Create("fun_speedrunner", "SpeedRunner", "Être téléporté 10 fois avec un téléporteur inversé.", AchievementRarity.Medium, "fun.total_inverse_teleports", 10, AchievementVisibility.Classic);
-        yield return Create("fun_fou_du_bus", "Fou du bus", "Être téléporté 50 fois avec un téléporteur inversé.", AchievementRarity.Hard, "fun.total_inverse_teleports", 50, AchievementVisibility.Classic);
+        yield return Create("fun_terres_inconnues", "Terres inconnues", "Être téléporté 1 fois avec un téléporteur inversé.", AchievementRarity.Easy, ProgressKeys.TotalInverseTeleports, 1, AchievementVisibility.Classic);
+        yield return Create("fun_speedrunner", "SpeedRunner", "Être téléporté 10 fois avec un téléporteur inversé.", AchievementRarity.Medium, ProgressKeys.TotalInverseTeleports, 10, AchievementVisibility.Classic);
+        yield return Create("fun_fou_du_bus", "Fou du bus", "Être téléporté 50 fois avec un téléporteur inversé.", AchievementRarity.Hard, ProgressKeys.TotalInverseTeleports, 50, AchievementVisibility.Classic);
 
         // Entries that give no progress key take Create's defaults: Secret visibility, an empty
         // key, a target of 0 and no hint.
@@ -38,19 +38,19 @@ public static class FunSecretsAchievements
         yield return Create("fun_roulette_russe", "Roulette Russe", "Faire revenir toute l'équipe vivante après une téléportation inversée de chaque joueur le même jour.", AchievementRarity.Impossible, visibility: AchievementVisibility.Hint, hint: "Tout le monde tente sa chance. Tout le monde revient.");
         // The target of 10 counts consecutive days on a streak key, not a running total like the
         // other tiered keys.
-        yield return Create("fun_roi_demon_immortel", "Roi-démon Immortel", "Survivre à 10 journées consécutives en utilisant un téléporteur inversé chaque jour.", AchievementRarity.Impossible, "fun.inverse_teleport_survival_streak", 10, AchievementVisibility.Classic);
+        yield return Create("fun_roi_demon_immortel", "Roi-démon Immortel", "Survivre à 10 journées consécutives en utilisant un téléporteur inversé chaque jour.", AchievementRarity.Impossible, ProgressKeys.InverseTeleportSurvivalStreak, 10, AchievementVisibility.Classic);
 
         // Bell tiers 1, 10 and 100 share one key. The per-visit variant below has no key.
-        yield return Create("fun_serveur", "Serveur", "Faire sonner la cloche de la Compagnie 1 fois.", AchievementRarity.Easy, "fun.total_company_bell_rings", 1, AchievementVisibility.Classic);
-        yield return Create("fun_ding_dong", "Ding Dong", "Faire sonner la cloche de la Compagnie 10 fois.", AchievementRarity.Medium, "fun.total_company_bell_rings", 10, AchievementVisibility.Classic);
-        yield return Create("fun_harceleur", "Harceleur", "Faire sonner la cloche de la Compagnie 100 fois.", AchievementRarity.Hard, "fun.total_company_bell_rings", 100, AchievementVisibility.Classic);
+        yield return Create("fun_serveur", "Serveur", "Faire sonner la cloche de la Compagnie 1 fois.", AchievementRarity.Easy, ProgressKeys.TotalCompanyBellRings, 1, AchievementVisibility.Classic);
+        yield return Create("fun_ding_dong", "Ding Dong", "Faire sonner la cloche de la Compagnie 10 fois.", AchievementRarity.Medium, ProgressKeys.TotalCompanyBellRings, 10, AchievementVisibility.Classic);
+        yield return Create("fun_harceleur", "Harceleur", "Faire sonner la cloche de la Compagnie 100 fois.", AchievementRarity.Hard, ProgressKeys.TotalCompanyBellRings, 100, AchievementVisibility.Classic);
         yield return Create("fun_driiiiiiing", "Driiiiiiing", "Faire sonner la cloche de la Compagnie 10 fois lors d'une même visite.", AchievementRarity.Medium);
         yield return Create("fun_petit_filou", "Petit filou", "Provoquer une attaque de la Compagnie en faisant sonner sa cloche et survivre.", AchievementRarity.Hard);
 
         // Noise-maker tiers are 1, 25 and 100 on one key.
-        yield return Create("fun_pouet_pouet", "Pouet Pouet", "Utiliser un objet sonore 1 fois.", AchievementRarity.Easy, "fun.total_noise_maker_uses", 1, AchievementVisibility.Classic);
-        yield return Create("fun_signalisation", "Signalisation", "Utiliser un objet sonore 25 fois.", AchievementRarity.Medium, "fun.total_noise_maker_uses", 25, AchievementVisibility.Classic);
-        yield return Create("fun_insupportable", "Insupportable", "Utiliser un objet sonore 100 fois.", AchievementRarity.Hard, "fun.total_noise_maker_uses", 100, AchievementVisibility.Classic);
+        yield return Create("fun_pouet_pouet", "Pouet Pouet", "Utiliser un objet sonore 1 fois.", AchievementRarity.Easy, ProgressKeys.TotalNoiseMakerUses, 1, AchievementVisibility.Classic);
+        yield return Create("fun_signalisation", "Signalisation", "Utiliser un objet sonore 25 fois.", AchievementRarity.Medium, ProgressKeys.TotalNoiseMakerUses, 25, AchievementVisibility.Classic);
+        yield return Create("fun_insupportable", "Insupportable", "Utiliser un objet sonore 100 fois.", AchievementRarity.Hard, ProgressKeys.TotalNoiseMakerUses, 100, AchievementVisibility.Classic);
         yield return Create("fun_just_dance", "Just Dance", "Faire fonctionner un boombox.", AchievementRarity.Easy);
         yield return Create("fun_spotify", "Spotify", "Faire jouer un boombox pendant 5 minutes sans interruption.", AchievementRarity.Medium);
         yield return Create("fun_par_ici", "Par ici", "Attirer un Eyeless Dog avec un objet sonore.", AchievementRarity.Medium);

@@ -16,7 +16,7 @@ internal static class LegendaryAchievements
         yield return Create(
             "legendary_the_chosen_one",
             "The Chosen One",
-            progressKey: "legendary.chosen_one_streak",
+            progressKey: ProgressKeys.LegendaryChosenOneStreak,
             progressTarget: 5L,
             description: "Terminer 5 journées consécutives sans mourir, sans subir de dégâts et en rapportant au moins un scrap chaque jour.");
         // Entries without a progress key get the default key and a target of 0.
@@ -39,7 +39,7 @@ internal static class LegendaryAchievements
         yield return Create(
             "legendary_the_perfect_run",
             "The Perfect Run",
-            progressKey: "legendary.perfect_run_streak",
+            progressKey: ProgressKeys.LegendaryPerfectRunStreak,
             progressTarget: 3L,
             description: "Réussir 3 quotas consécutifs sans aucune mort dans l'équipe, uniquement sur Titan, Dine ou Rend.");
         yield return Create(
@@ -53,7 +53,7 @@ internal static class LegendaryAchievements
         yield return Create(
             "legendary_the_immortal",
             "The Immortal",
-            progressKey: "legendary.immortal_streak",
+            progressKey: ProgressKeys.LegendaryImmortalStreak,
             progressTarget: 20L,
             description: "Survivre à 20 journées consécutives en entrant dans une installation et en rapportant au moins un scrap à chaque journée.");
         yield return Create(

@@ -30,7 +30,7 @@ public static class ScrapEconomyAchievements
             "Goblin",
             "Ramasser 100 scraps.",
             AchievementRarity.Medium,
-            progressKey: "scrap.total_picked_up",
+            progressKey: ProgressKeys.TotalScrapPickedUp,
             progressTarget: 100L,
             visibility: AchievementVisibility.Classic);
         yield return Create(
@@ -38,7 +38,7 @@ public static class ScrapEconomyAchievements
             "The Collector",
             "Ramasser 1 000 scraps.",
             AchievementRarity.Hard,
-            progressKey: "scrap.total_picked_up",
+            progressKey: ProgressKeys.TotalScrapPickedUp,
             progressTarget: 1000L,
             visibility: AchievementVisibility.Classic);
         // This definition carries no threshold. The 100 credits appear only in the description
@@ -75,7 +75,7 @@ public static class ScrapEconomyAchievements
             "Ramasseur",
             "Ramasser 10 scraps en une journée.",
             AchievementRarity.Easy,
-            progressKey: "scrap.best_daily_pickup",
+            progressKey: ProgressKeys.BestDailyScrapPickup,
             progressTarget: 10L);
         // Ramasseur, Pac-Man, Aspirateur Dyson and Collectionneur all read
         // "scrap.best_daily_pickup". The tiers 10, 20, 30 and 50 are checked against that single
@@ -85,21 +85,21 @@ public static class ScrapEconomyAchievements
             "Pac-Man",
             "Ramasser 20 scraps en une journée.",
             AchievementRarity.Medium,
-            progressKey: "scrap.best_daily_pickup",
+            progressKey: ProgressKeys.BestDailyScrapPickup,
             progressTarget: 20L);
         yield return Create(
             "scrap_aspirateur_dyson",
             "Aspirateur Dyson",
             "Ramasser 30 scraps en une journée.",
             AchievementRarity.Hard,
-            progressKey: "scrap.best_daily_pickup",
+            progressKey: ProgressKeys.BestDailyScrapPickup,
             progressTarget: 30L);
         yield return Create(
             "scrap_collectionneur",
             "Collectionneur",
             "Ramasser 50 scraps en une journée.",
             AchievementRarity.Impossible,
-            progressKey: "scrap.best_daily_pickup",
+            progressKey: ProgressKeys.BestDailyScrapPickup,
             progressTarget: 50L);
 
         // ── Poids ──────────────────────────────────────────────────────
@@ -132,7 +132,7 @@ public static class ScrapEconomyAchievements
             "Salarié",
             "Collecter 1 000 crédits de scrap.",
             AchievementRarity.Easy,
-            progressKey: "scrap.total_value",
+            progressKey: ProgressKeys.TotalScrapValue,
             progressTarget: 1000L);
         // Salarié, Patron and Midas share "scrap.total_value", with targets of 1 000, 10 000 and
         // 100 000.
@@ -141,14 +141,14 @@ public static class ScrapEconomyAchievements
             "Patron",
             "Collecter 10 000 crédits de scrap.",
             AchievementRarity.Medium,
-            progressKey: "scrap.total_value",
+            progressKey: ProgressKeys.TotalScrapValue,
             progressTarget: 10000L);
         yield return Create(
             "scrap_midas",
             "Midas",
             "Collecter 100 000 crédits de scrap.",
             AchievementRarity.Hard,
-            progressKey: "scrap.total_value",
+            progressKey: ProgressKeys.TotalScrapValue,
             progressTarget: 100000L);
 
         // ── Valeur record dans une même journée ────────────────────────
@@ -157,7 +157,7 @@ public static class ScrapEconomyAchievements
             "BusinessMan",
             "Ramener 200 crédits de scrap en une journée.",
             AchievementRarity.Medium,
-            progressKey: "scrap.best_round_value",
+            progressKey: ProgressKeys.BestRoundScrapValue,
             progressTarget: 200L);
         // The four one-day value tiers share "scrap.best_round_value", with targets of 200, 500, 1
         // 000 and 2 000.
@@ -166,21 +166,21 @@ public static class ScrapEconomyAchievements
             "La Casa de Papel",
             "Ramener 500 crédits de scrap en une journée.",
             AchievementRarity.Medium,
-            progressKey: "scrap.best_round_value",
+            progressKey: ProgressKeys.BestRoundScrapValue,
             progressTarget: 500L);
         yield return Create(
             "scrap_oceans_eleven",
             "Ocean's Eleven",
             "Ramener 1 000 crédits de scrap en une journée.",
             AchievementRarity.Hard,
-            progressKey: "scrap.best_round_value",
+            progressKey: ProgressKeys.BestRoundScrapValue,
             progressTarget: 1000L);
         yield return Create(
             "scrap_tuxedo_winnie_the_pooh",
             "Tuxedo Winnie The Pooh",
             "Ramener 2 000 crédits de scrap en une journée.",
             AchievementRarity.Impossible,
-            progressKey: "scrap.best_round_value",
+            progressKey: ProgressKeys.BestRoundScrapValue,
             progressTarget: 2000L);
 
         // ── Pas de dégât ───────────────────────────────────────────────
@@ -206,7 +206,7 @@ public static class ScrapEconomyAchievements
             "The Immortal",
             "Collecter 10 000 crédits de scrap sans mourir.",
             AchievementRarity.Impossible,
-            progressKey: "scrap.value_without_death",
+            progressKey: ProgressKeys.ScrapValueWithoutDeath,
             progressTarget: 10000L);
 
         // ── Dépense ────────────────────────────────────────────────────
@@ -215,7 +215,7 @@ public static class ScrapEconomyAchievements
             "Client",
             "Dépenser 100 crédits.",
             AchievementRarity.Easy,
-            progressKey: "scrap.total_credits_spent",
+            progressKey: ProgressKeys.TotalCreditsSpent,
             progressTarget: 100L);
         // Client, Acheteur compulsif and Le Loup de Wall Street share "scrap.total_credits_spent",
         // with targets of 100, 1 000 and 50 000.
@@ -224,14 +224,14 @@ public static class ScrapEconomyAchievements
             "Acheteur compulsif",
             "Dépenser 1 000 crédits.",
             AchievementRarity.Medium,
-            progressKey: "scrap.total_credits_spent",
+            progressKey: ProgressKeys.TotalCreditsSpent,
             progressTarget: 1000L);
         yield return Create(
             "scrap_loup_de_wall_street",
             "Le Loup de Wall Street",
             "Dépenser 50 000 crédits.",
             AchievementRarity.Hard,
-            progressKey: "scrap.total_credits_spent",
+            progressKey: ProgressKeys.TotalCreditsSpent,
             progressTarget: 50000L);
         yield return Create(
             "scrap_premier_achat",
@@ -265,7 +265,7 @@ public static class ScrapEconomyAchievements
             "Smicard",
             "Vendre son premier scrap.",
             AchievementRarity.Easy,
-            progressKey: "scrap.total_sold",
+            progressKey: ProgressKeys.TotalScrapSold,
             progressTarget: 1L);
         // Smicard has a target of 1 on "scrap.total_sold", so the first counted sale completes it.
         // Le Bon Coin and Walter White continue on the same counter at 100 and 1 000.
@@ -274,14 +274,14 @@ public static class ScrapEconomyAchievements
             "Le Bon Coin",
             "Vendre 100 scraps.",
             AchievementRarity.Medium,
-            progressKey: "scrap.total_sold",
+            progressKey: ProgressKeys.TotalScrapSold,
             progressTarget: 100L);
         yield return Create(
             "scrap_walter_white",
             "Walter White",
             "Vendre 1 000 scraps.",
             AchievementRarity.Hard,
-            progressKey: "scrap.total_sold",
+            progressKey: ProgressKeys.TotalScrapSold,
             progressTarget: 1000L);
         yield return Create(
             "scrap_radin",
@@ -301,7 +301,7 @@ public static class ScrapEconomyAchievements
             "Réussir 1 quota.",
             AchievementRarity.Easy,
             visibility: AchievementVisibility.Classic,
-            progressKey: "scrap.total_completed_quotas",
+            progressKey: ProgressKeys.TotalCompletedQuotas,
             progressTarget: 1L);
         // The three quota tiers share "scrap.total_completed_quotas" at 1, 5 and 20, and all are
         // Classic rather than Secret.
@@ -311,7 +311,7 @@ public static class ScrapEconomyAchievements
             "Réussir 5 quotas.",
             AchievementRarity.Medium,
             visibility: AchievementVisibility.Classic,
-            progressKey: "scrap.total_completed_quotas",
+            progressKey: ProgressKeys.TotalCompletedQuotas,
             progressTarget: 5L);
         yield return Create(
             "scrap_ceo",
@@ -319,7 +319,7 @@ public static class ScrapEconomyAchievements
             "Réussir 20 quotas.",
             AchievementRarity.Hard,
             visibility: AchievementVisibility.Classic,
-            progressKey: "scrap.total_completed_quotas",
+            progressKey: ProgressKeys.TotalCompletedQuotas,
             progressTarget: 20L);
 
         // ── Situation financière ───────────────────────────────────────
@@ -372,7 +372,7 @@ public static class ScrapEconomyAchievements
             "Plot Armor",
             "Réussir 5 quotas consécutifs sans mourir.",
             AchievementRarity.Hard,
-            progressKey: "scrap.quotas_without_death",
+            progressKey: ProgressKeys.QuotasWithoutDeath,
             progressTarget: 5L);
         // Pro Player and Plot Armor share "scrap.quotas_without_death", at 10 and 5 respectively.
         yield return Create(
@@ -380,7 +380,7 @@ public static class ScrapEconomyAchievements
             "Pro Player",
             "Réussir 10 quotas consécutifs sans mourir.",
             AchievementRarity.Impossible,
-            progressKey: "scrap.quotas_without_death",
+            progressKey: ProgressKeys.QuotasWithoutDeath,
             progressTarget: 10L);
 
         // ── Mathématiques ──────────────────────────────────────────────
@@ -404,7 +404,7 @@ public static class ScrapEconomyAchievements
             "Ramasser au moins un exemplaire de chaque type de scrap vanilla.",
             AchievementRarity.Hard,
             visibility: AchievementVisibility.Classic,
-            progressKey: "scrap.lifetime_types_count",
+            progressKey: ProgressKeys.LifetimeScrapTypesCount,
             progressTarget: ScrapCatalog.TotalCount);
         // Both collection entries take their target from ScrapCatalog.TotalCount, so changing that
         // catalog moves both targets. This one reads the per-run count, while Professeur Chen
@@ -417,7 +417,7 @@ public static class ScrapEconomyAchievements
             AchievementRarity.Impossible,
             visibility: AchievementVisibility.Hint,
             hint: "Une collection complète en une seule aventure.",
-            progressKey: "scrap.run_types_count",
+            progressKey: ProgressKeys.RunScrapTypesCount,
             progressTarget: ScrapCatalog.TotalCount);
     }
 
