@@ -32,7 +32,7 @@ namespace LethalLegends.Tracking
 
         public static void RecordNoiseMakerUse()
         {
-            long total = AchievementProgressManager.Increment(ProgressKeys.TotalNoiseMakerUses, 1L);
+            long total = AchievementProgressManager.Increment(ProgressKeys.TotalNoiseMakerUses, 1);
 
             // The tiers use >=, so a tier whose threshold was already passed still unlocks on the
             // next use.

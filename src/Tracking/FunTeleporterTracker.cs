@@ -30,7 +30,7 @@ namespace LethalLegends.Tracking
                 && AchievementManager.IsUnlocked("fun_ultra_instinct"))
                 return;
 
-            long total = AchievementProgressManager.Increment(ProgressKeys.TotalNormalTeleports, 1L);
+            long total = AchievementProgressManager.Increment(ProgressKeys.TotalNormalTeleports, 1);
 
             // The tiers use >=, so any threshold already passed unlocks on the next teleport.
             if (total >= 1L) AchievementManager.Unlock("fun_ou_suis_je");
@@ -46,7 +46,7 @@ namespace LethalLegends.Tracking
                 && AchievementManager.IsUnlocked("fun_fou_du_bus"))
                 return;
 
-            long total = AchievementProgressManager.Increment(ProgressKeys.TotalInverseTeleports, 1L);
+            long total = AchievementProgressManager.Increment(ProgressKeys.TotalInverseTeleports, 1);
 
             if (total >= 1L) AchievementManager.Unlock("fun_terres_inconnues");
             if (total >= 10L) AchievementManager.Unlock("fun_speedrunner");

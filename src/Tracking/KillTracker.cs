@@ -50,14 +50,14 @@ public static class KillTracker
     /// </summary>
     public static void RecordKill(string enemyId, string weaponId)
     {
-        AchievementProgressManager.Increment(ProgressKeys.TotalKills, 1L);
-        AchievementProgressManager.Increment(ProgressKeys.KillsByEnemy(enemyId), 1L);
+        AchievementProgressManager.Increment(ProgressKeys.TotalKills, 1);
+        AchievementProgressManager.Increment(ProgressKeys.KillsByEnemy(enemyId), 1);
         AchievementProgressManager.AddToCollection(ProgressKeys.UniqueEnemiesKilled, enemyId);
         // A null or blank weapon still counts toward the total and enemy counts; it only skips the
         // per-weapon counter and weapon achievements.
         if (!string.IsNullOrWhiteSpace(weaponId))
         {
-            AchievementProgressManager.Increment(ProgressKeys.KillsByWeapon(weaponId), 1L);
+            AchievementProgressManager.Increment(ProgressKeys.KillsByWeapon(weaponId), 1);
         }
 
         AchievementProgressManager.GetCounter(ProgressKeys.TotalKills);
